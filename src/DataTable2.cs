@@ -1,0 +1,493 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table that creates item objects a few per frame from a data array, hides those outside the clip
+/// area and selects one item on click. Items are kept by data index and reused when the data is
+/// replaced.
+/// </summary>
+public class DataTable2 : UITable
+{
+    public int preFrameCount = 10;
+    public GameObject tableItem;
+    public Type tableItemRenderer;
+    public int selectedIndex = -1;
+    public int itemH;
+    public int itemW;
+    public bool isHorizontal;
+    public Action<object> selctedChangeHandler;
+    public bool isOpenData = false;//是否是第一次显示
+
+    Vector3 m_panel;
+    Vector2 m_panel_clip;
+
+    Dictionary<int, GameObject> itemDic = new Dictionary<int, GameObject>();
+    int bIndex;
+    int eIndex;
+    int itemCount;
+    int dataCount;
+    bool cullContent;
+    private object[] _dataProvider;
+    IDataRenderer currentSelected;
+    private bool isBeginAdd = true;
+    private Vector4 beginPos = new Vector4(0, 0, 0, 0);
+    private bool _isAdsorb;
+    private bool dragEnd;
+    /// <summary>
+    /// columns of 0 would make the index / columns and index % columns steps below divide by zero,
+    /// so 1 is forced.
+    /// </summary>
+    void Awake()
+    {
+        if (columns == 0) columns = 1;
+        Init();
+        Reposition();
+        _enable = true;
+    }
+    protected override void Start()
+    {
+    }
+    public object[] dataProvider
+    {
+        set
+        {
+            _dataProvider = value;
+            dataCount = _dataProvider != null ? _dataProvider.Length : 0;
+            // Only records how many item objects already exist. Old items stay in itemDic and are
+            // reused by index.
+            itemCount = itemDic.Values.Count;
+            isBeginAdd = true;
+            // First data after enabling scrolls the panel to the start row in a later frame. Later
+            // data sets just hide every item and refill in place.
+            if (isOpenData)
+            {
+                if (currentSelected != null)
+                {
+                    currentSelected.SetSelected(false);
+                    currentSelected = null;
+                }
+                Singleton<DelayUpdate>.Instance.CallLater(SetDataTabel);
+                isOpenData = false;
+            }
+            else
+            {
+                foreach (var item in itemDic.Values)
+                {
+                    NGUITools.SetActive(item, false);
+                }
+                DataTabelUpdate();
+            }
+        }
+        get
+        {
+            return _dataProvider;
+        }
+    }
+    public void InitIndex(int index = 0, int myselectIndex = -1)
+    {
+        // Loading starts at the row of index and grows outward: eIndex counts up from there,
+        // bIndex counts down from the row before. InitIndex(7) with 3 columns gives eIndex 2 and
+        // bIndex 1.
+        eIndex = index / columns;
+        bIndex = eIndex - 1;
+        selectedIndex = myselectIndex;
+    }
+    //初始化数据表
+    void SetDataTabel(params object[] list)
+    {
+        if (isHorizontal)
+        {
+            // Moves clip and panel together by whole rows so the start row shows without visible
+            // motion. A horizontal table scrolls toward +x and a vertical one toward -y.
+            mPanel.clipOffset = m_panel_clip + new Vector2(itemW * eIndex, 0);
+            mPanel.transform.localPosition = m_panel - new Vector3(itemW * eIndex, 0);
+        }
+        else
+        {
+            mPanel.clipOffset = m_panel_clip - new Vector2(0, itemH * eIndex);
+            mPanel.transform.localPosition = m_panel + new Vector3(0, itemH * eIndex);
+        }
+        foreach (var item in itemDic.Values)
+        {
+            NGUITools.SetActive(item, false);
+        }
+        Singleton<DelayUpdate>.Instance.CallLater(DataTabelUpdate);
+    }
+    void DataTabelUpdate(params object[] list)
+    {
+        // An inactive table schedules no further frame, so loading stops until the data is set
+        // again.
+        if (gameObject.activeInHierarchy)
+        {
+            cullContent = false;
+            // Flips each frame, so frames that add items before the start (bIndex counting down)
+            // take turns with frames that add items after it (eIndex counting up). Each frame adds
+            // at most preFrameCount items.
+            isBeginAdd = !isBeginAdd;
+            if (isBeginAdd)
+            {
+                for (int i = 0; i < preFrameCount; i++)
+                {
+                    // bIndex and eIndex are passed to AddItem as item indexes, not as rows.
+                    if (bIndex >= 0 && bIndex < dataCount)
+                    {
+                        AddItem(bIndex--, true);
+                    }
+                }
+            }
+            else
+            {
+                for (int i = 0; i < preFrameCount; i++)
+                {
+                    if (eIndex < dataCount)
+                    {
+                        AddItem(eIndex++, false);
+                    }
+                }
+            }
+            // The batch ends only when bIndex is below 0 and eIndex has reached dataCount. Then
+            // the indexes are reset, culling turns on and a held scroll view press is released.
+            if (bIndex >= 0 || eIndex < dataCount)
+            {
+                Singleton<DelayUpdate>.Instance.CallLater(DataTabelUpdate);
+            }
+            else
+            {
+                bIndex = -1;
+                eIndex = 0;
+                Singleton<PopUpManager>.Instance.UpdateDepths(gameObject);
+                cullContent = true;
+                WrapContent();
+                UIScrollView sw = NGUITools.FindInParents<UIScrollView>(gameObject);
+                if (sw != null)
+                {
+                    sw.Press(false);
+                }
+            }
+        }
+    }
+    [ContextMenu("Execute")]
+    public override void Reposition()
+    {
+        base.Reposition();
+        if (mPanel != null)
+        {
+            m_panel = mPanel.transform.localPosition;
+            m_panel_clip = mPanel.GetComponent<UIPanel>().clipOffset;
+
+            // Each call adds OnMove to onClipMove again, so calling Reposition more than once adds
+            // the same handler again.
+            mPanel.onClipMove += OnMove;
+
+            UIScrollView sw = NGUITools.FindInParents<UIScrollView>(gameObject);
+            if (sw != null)
+            {
+                sw.onDragStarted = DragStarted;
+                sw.onDragFinished = DragFinished;
+                // The scroll view's movement overrides the isHorizontal value set in the
+                // inspector.
+                if (sw.movement == UIScrollView.Movement.Horizontal)
+                {
+                    isHorizontal = true;
+                }
+                else
+                {
+                    isHorizontal = false;
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// 更新某一个数据
+    /// </summary>
+    public void UpdateItem(object data, int index)
+    {
+        GameObject tableItem;
+        itemDic.TryGetValue(index, out tableItem);
+        // An item that is not built yet only gets its data changed, and it shows when it is
+        // created. A built item has its renderer updated at once.
+        if (tableItem == null)
+        {
+            _dataProvider[index] = data;
+        }
+        else
+        {
+            (tableItem.GetComponent(typeof(IDataRenderer)) as IDataRenderer).data = data;
+            Singleton<PopUpManager>.Instance.UpdateDepths(gameObject);
+        }
+    }
+
+    public void Interface(bool isAdsorb = false)
+    {
+        _isAdsorb = isAdsorb;
+    }
+    void AddItem(int index, bool isInsert = false)
+    {
+        GameObject tableItem;
+        itemDic.TryGetValue(index, out tableItem);
+        if (tableItem == null)
+        {
+            // Each new item becomes a child of this table, gets a renderer of type
+            // tableItemRenderer and is named by its index.
+            tableItem = GameObject.Instantiate(this.tableItem) as GameObject;
+            itemDic.Add(index, tableItem);
+            InitItem(tableItem, index);
+            int column = index % columns;
+            int row = index / columns;
+            if (isHorizontal)
+            {
+                // Horizontal: each row becomes a column along x, and the column index moves the
+                // item up in y. With itemW 100 and itemH 50, index 5 in 2 columns (row 2, column
+                // 1) is placed at (250, 25).
+                tableItem.transform.localPosition = new Vector3(itemW / 2 + itemW * row, -itemH / 2 + itemH * column, 0);
+
+            }
+            else
+            {
+                // Vertical: rows go down in y from the top. With itemW 100, itemH 50 and 2
+                // columns, index 5 (row 2, column 1) is placed at (150, -125).
+                tableItem.transform.localPosition = new Vector3(itemW / 2 + itemW * column, -itemH / 2 - itemH * row, 0);
+            }
+        }
+        NGUITools.SetActive(tableItem, true);
+        //初始化赋值
+        IDataRenderer render = tableItem.GetComponent(typeof(IDataRenderer)) as IDataRenderer;
+
+        // A reused item may still show an old selection, so it is cleared before the item is
+        // selected again when selectedIndex matches.
+        render.SetSelected(false);
+        render.data = _dataProvider[index];
+        if (selectedIndex == index)
+        {
+            SetSelectedRenderer(render);
+        }
+    }
+
+    void WrapContent()
+    {
+        // Culling is turned off while items are still loading, so items added part way through are
+        // not hidden right away.
+        if (cullContent)
+        {
+            Transform dragedItem = null;
+
+            if (UICamera.currentTouch != null && UICamera.currentTouch.dragged != null)
+            {
+                dragedItem = UICamera.currentTouch.dragged.transform;
+            }
+
+            Vector3[] corners = mPanel.worldCorners;
+
+            for (int i = 0; i < 4; ++i)
+            {
+                Vector3 v = corners[i];
+                v = transform.InverseTransformPoint(v);
+                corners[i] = v;
+            }
+            if (isHorizontal)
+            {
+                // One item size of margin on each side keeps items just outside the clip active.
+                // Pressed items are left as they are, so a press is not lost.
+                float min = corners[0].x - itemW;
+                float max = corners[2].x + itemW;
+                GameObject go;
+                for (int i = 0; i < dataCount; i++)
+                {
+                    itemDic.TryGetValue(i, out go);
+                    if (go != null && !UICamera.IsPressed(go))
+                    {
+                        NGUITools.SetActive(go, go.transform.localPosition.x > min && go.transform.localPosition.x < max, false);
+                    }
+                }
+            }
+            else
+            {
+                float min = corners[0].y - itemH;
+                float max = corners[2].y + itemH;
+
+                GameObject go;
+                for (int i = 0; i < dataCount; i++)
+                {
+                    itemDic.TryGetValue(i, out go);
+                    if (go != null && !UICamera.IsPressed(go))
+                    {
+                        NGUITools.SetActive(go, go.transform.localPosition.y > min && go.transform.localPosition.y < max, false);
+                    }
+                }
+            }
+            // The first and last items are always kept active after culling.
+            if (dataCount > 0)
+            {
+                GameObject go;
+                itemDic.TryGetValue(0, out go);
+                if (go != null)
+                {
+                    NGUITools.SetActive(go, true);
+                }
+                itemDic.TryGetValue(dataCount - 1, out go);
+                if (go != null)
+                {
+                    NGUITools.SetActive(go, true);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Want to update the wrapped content when the panel moves? Hook this delegate.
+    /// </summary>
+
+    protected virtual void OnMove(UIPanel panel) { WrapContent(); }
+
+    void InitItem(GameObject item, int index = 0)
+    {
+        Engine.GameTools.SetParent(transform, item.gameObject);
+        Component c = item.AddComponent(tableItemRenderer);
+        IDataRenderer render = c as IDataRenderer;
+        render.SetSelected(false);
+        item.name = index.ToString();
+        UIEventListener uIEventListener = item.GetComponent<UIEventListener>();
+        if (uIEventListener == null)
+        {
+            uIEventListener = item.AddComponent<UIEventListener>();
+            // The click handler is added only when the listener is new, so it is not added twice
+            // to a prefab that already has a listener.
+            uIEventListener.onClick += ItemClickHandler;
+        }
+    }
+
+    void ItemClickHandler(GameObject go)
+    {
+        IDataRenderer render = go.GetComponent(typeof(IDataRenderer)) as IDataRenderer;
+        // Finds the index by a linear search of itemDic. An item that is not in itemDic leaves
+        // selectedIndex as it was.
+        foreach (var pair in itemDic)
+        {
+            if (pair.Value == go)
+            {
+                selectedIndex = pair.Key;
+                break;
+            }
+        }
+        SetSelectedRenderer(render);
+    }
+    void SetSelectedRenderer(IDataRenderer renderer)
+    {
+        if (renderer != null)
+        {
+            if (currentSelected != null)
+            {
+                currentSelected.SetSelected(false);
+            }
+            currentSelected = renderer;
+            currentSelected.SetSelected(true);
+            // The handler runs even when the same renderer is selected again.
+            if (selctedChangeHandler != null)
+            {
+                selctedChangeHandler(currentSelected.data);
+            }
+        }
+    }
+    //更新选中状态
+    public void SetItemVisble(int index, bool value)
+    {
+        // A negative index means the selected item.
+        if (index < 0)
+        {
+            index = selectedIndex;
+        }
+        GameObject go;
+        itemDic.TryGetValue(index, out go);
+        if (go != null)
+        {
+            IDataRenderer render = go.GetComponent(typeof(IDataRenderer)) as IDataRenderer;
+            if (render != null)
+            {
+                render.SetSelected(value);
+                if (value)
+                {
+                    currentSelected = render;
+                    selectedIndex = index;
+                }
+            }
+        }
+    }
+    private void DragFinished()
+    {
+        //拖拽结束 调整位置
+        if (dragEnd)
+        {
+            // The drag direction comes from how far the clip region moved since DragStarted. No
+            // movement means no snapping.
+            Vector4 delta = mPanel.finalClipRegion - beginPos;
+            if (isHorizontal)
+            {
+                if (delta.x < 0)
+                {
+                    //向左
+                    float val = mPanel.clipOffset.x - mPanel.baseClipRegion.x;
+
+                    // Dragging left snaps down to a whole item. The cast to int cuts toward zero,
+                    // so val 250 with itemW 100 gives 2 and the offset becomes 200.
+                    int tmpIndex = (int)val / itemW;
+                    mPanel.clipOffset = (Vector2)mPanel.baseClipRegion + new Vector2(itemW * tmpIndex, 0);
+                    mPanel.transform.localPosition = m_panel - new Vector3(itemW * tmpIndex, 0);
+                }
+                else if (delta.x > 0)
+                {
+                    float val = mPanel.clipOffset.x + mPanel.width - mPanel.baseClipRegion.x;
+
+                    // Dragging right snaps the right edge up to the next whole item. The right
+                    // edge at 250 with itemW 100 gives 3, so the edge lines up at 300.
+                    int tmpIndex = (int)val / itemW+1;
+                    mPanel.clipOffset = (Vector2)mPanel.baseClipRegion + new Vector2(itemW * tmpIndex - mPanel.width, 0);
+                    mPanel.transform.localPosition = m_panel - new Vector3(itemW * tmpIndex - mPanel.width, 0);
+                }
+
+            }
+            else
+            {
+                if (delta.y > 0)
+                {
+                    // For a vertical table y is negated, because content scrolls toward -y.
+                    float val = -mPanel.clipOffset.y - mPanel.baseClipRegion.y;
+                    int tmpIndex = (int)val / itemH;
+                    mPanel.clipOffset = (Vector2)mPanel.baseClipRegion - new Vector2(0, itemH * tmpIndex);
+                    mPanel.transform.localPosition = m_panel + new Vector3(0, itemH * tmpIndex);
+                }
+                else if (delta.y < 0)
+                {
+                    float val = -mPanel.clipOffset.y + mPanel.height - mPanel.baseClipRegion.y;
+                    int tmpIndex = (int)val / itemH+1;
+                    mPanel.clipOffset = (Vector2)mPanel.baseClipRegion - new Vector2(0, itemH * tmpIndex - mPanel.height);
+                    mPanel.transform.localPosition = m_panel + new Vector3(0, itemH * tmpIndex - mPanel.height);
+                } 
+            }
+            WrapContent();
+            dragEnd = false;
+        }
+    }
+    /// <summary>
+    /// 拖动开始
+    /// </summary>
+    private void DragStarted()
+    {
+        // Snapping happens only when Interface(true) has been called.
+        if (_isAdsorb)
+        {
+            beginPos = mPanel.finalClipRegion;
+            dragEnd = true;
+        }
+    }
+    private void OnEnable()
+    {
+        isOpenData = true;
+   }
+    private void OnDisable()
+    {
+        // Resets the scroll start to index 0 and clears the selection, so the next data set
+        // scrolls from the top.
+        InitIndex();
+    }
+}
