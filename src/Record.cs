@@ -10,16 +10,6 @@ public interface IAniEventCallback
     void OnAniEnd(string strArg, bool bCallSkillOnEnd = true);
 }
 
-public interface ICatchAnimCallBack
-{
-    void OnCatchAniEnd(string arg);
-}
-
-public interface IChainSkillAnimCallBack
-{
-    void OnEffectAniEnd(string arg, int index);
-}
-
 public interface InterfaceCommonEffect
 {
     void OnHit(string strAniName);
