@@ -34,6 +34,9 @@ public class DataTable2 : UITable
     private Vector4 beginPos = new Vector4(0, 0, 0, 0);
     private bool _isAdsorb;
     private bool dragEnd;
+    private bool _dynamicLoad = true;
+    private bool _doReposition = true;
+    private bool _repositionWhenUpdateItem;
     /// <summary>
     /// columns of 0 would make the index / columns and index % columns steps below divide by zero,
     /// so 1 is forced.
@@ -127,7 +130,7 @@ public class DataTable2 : UITable
             isBeginAdd = !isBeginAdd;
             if (isBeginAdd)
             {
-                for (int i = 0; i < preFrameCount; i++)
+                for (int i = 0; i < (_dynamicLoad ? preFrameCount : dataCount); i++)
                 {
                     // bIndex and eIndex are passed to AddItem as item indexes, not as rows.
                     if (bIndex >= 0 && bIndex < dataCount)
@@ -138,7 +141,7 @@ public class DataTable2 : UITable
             }
             else
             {
-                for (int i = 0; i < preFrameCount; i++)
+                for (int i = 0; i < (_dynamicLoad ? preFrameCount : dataCount); i++)
                 {
                     if (eIndex < dataCount)
                     {
@@ -170,7 +173,10 @@ public class DataTable2 : UITable
     [ContextMenu("Execute")]
     public override void Reposition()
     {
-        base.Reposition();
+        if (_doReposition)
+        {
+            base.Reposition();
+        }
         if (mPanel != null)
         {
             m_panel = mPanel.transform.localPosition;
@@ -215,7 +221,87 @@ public class DataTable2 : UITable
         {
             (tableItem.GetComponent(typeof(IDataRenderer)) as IDataRenderer).data = data;
             Singleton<PopUpManager>.Instance.UpdateDepths(gameObject);
+            if (_repositionWhenUpdateItem)
+            {
+                Reposition();
+            }
         }
+    }
+
+    /// <summary>
+    /// 选中项的数据；赋值时选中数据相同的已建项（不触发回调），null 取消选中
+    /// </summary>
+    public object selectedItem
+    {
+        get
+        {
+            return currentSelected != null ? currentSelected.data : null;
+        }
+        set
+        {
+            if (value == null)
+            {
+                ResetSelected();
+                return;
+            }
+            foreach (var pair in itemDic)
+            {
+                IDataRenderer render = pair.Value != null ? pair.Value.GetComponent(typeof(IDataRenderer)) as IDataRenderer : null;
+                if (pair.Key < dataCount && render != null && value.Equals(render.data))
+                {
+                    if (currentSelected != null)
+                    {
+                        currentSelected.SetSelected(false);
+                    }
+                    SetItemVisble(pair.Key, true);
+                    return;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// 关闭分帧加载，一次建好全部项
+    /// </summary>
+    public void CloseDynamicLoad()
+    {
+        _dynamicLoad = false;
+    }
+
+    /// <summary>
+    /// 是否执行表格自身的排列
+    /// </summary>
+    public void UnReposition(bool doReposition)
+    {
+        _doReposition = doReposition;
+    }
+
+    public GameObject GetTableItem(int index)
+    {
+        GameObject go;
+        itemDic.TryGetValue(index, out go);
+        return go;
+    }
+
+    /// <summary>
+    /// 更新某一项后是否重新排列
+    /// </summary>
+    public void UnRepositionWhenUpdateItem(bool reposition)
+    {
+        _repositionWhenUpdateItem = reposition;
+    }
+
+    /// <summary>
+    /// 取消选中，再点同一项也会触发回调
+    /// </summary>
+    public void ResetSelected()
+    {
+        if (currentSelected != null)
+        {
+            currentSelected.SetSelected(false);
+            currentSelected = null;
+        }
+        selectedIndex = -1;
     }
 
     public void Interface(bool isAdsorb = false)
