@@ -77,7 +77,7 @@ public partial class GameDriver : MonoBehaviour
         {
             DefaultUI.ShowAlert("无法连接网络，请检查网络设置", MyButton.ButtonType.OK_CANCEL, (btn) =>
             {
-                if (btn.text == "重试")
+                if (btn.text == "重新连接")
                 {
                     CheckRunEnvironment();
                 }

@@ -140,7 +140,7 @@ public class UIMainLoading : SingletonMonoBehaviour<UIMainLoading> {
             string cacheContent = FileTools.FileToString(GameConfig.CACHE_VERSION_PATH);
             StringReader reader = new StringReader(cacheContent);
             string cacheVersion = reader.ReadLine();
-            localResourceVer = r.ReadLine().Split('=')[1];
+            localResourceVer = reader.ReadLine().Split('=')[1];
         }
         verStr += "\n本地资源版本 : " + localResourceVer;
         version.text = verStr;
@@ -176,7 +176,7 @@ public class UIMainLoading : SingletonMonoBehaviour<UIMainLoading> {
             string cacheContent = FileTools.FileToString(GameConfig.CACHE_VERSION_PATH);
             StringReader reader = new StringReader(cacheContent);
             string cacheVersion = reader.ReadLine();
-            localResourceVer = r.ReadLine().Split('=')[1];
+            localResourceVer = reader.ReadLine().Split('=')[1];
         }
         verStr += "\n本地资源版本 : " + localResourceVer;
         if (!string.IsNullOrEmpty(GameConfig.remoteresourceVer)) {
