@@ -356,14 +356,12 @@ public class FileTools
         string fileName = GetFileName(sourceFilePath);
         if (IsExistDirectory(descDirectoryPath))
         {
-            // The destination is built with a backslash, so the path only splits correctly on
-            // Windows-style separators. An existing target is deleted first because File.Move does
-            // not overwrite.
-            if (IsExistFile(descDirectoryPath + @"\" + fileName))
+            // An existing target is deleted first because File.Move does not overwrite.
+            if (IsExistFile(descDirectoryPath + "/" + fileName))
             {
-                DeleteFile(descDirectoryPath + @"\" + fileName);
+                DeleteFile(descDirectoryPath + "/" + fileName);
             }
-            File.Move(sourceFilePath, descDirectoryPath + @"\" + fileName);
+            File.Move(sourceFilePath, descDirectoryPath + "/" + fileName);
         }
     }
 
