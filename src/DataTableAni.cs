@@ -121,7 +121,7 @@ public class DataTableAni : MonoBehaviour
             DataTable table = GetTableByIndex(value);
             if (table != null)
             {
-                table.selectedIndex = value;
+                table.selectedIndex = value % pageSize;
             }
         }
         get
