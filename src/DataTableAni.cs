@@ -260,15 +260,15 @@ public class DataTableAni : MonoBehaviour
                 this.tableList[i].transform.localPosition = pos;
             }
             int tmpCurrPage = currPage;
-            // The previous page is pageSize items starting at (tmpCurrPage - 2) * pageSize. When
-            // looping and on page 1, tmpCurrPage is allPage, so the last page is shown before the
-            // first.
+            // The previous page is up to pageSize items starting at (tmpCurrPage - 2) * pageSize.
+            // When looping and on page 1, tmpCurrPage is allPage + 1, so the last page is shown
+            // before the first.
             if (currPage - 1 > 0 || m_circulatePage)
             {
 
                 if (currPage - 1 <= 0)
                 {
-                    tmpCurrPage = allPage;
+                    tmpCurrPage = allPage + 1;
                 }
                 else
                 {
@@ -279,7 +279,7 @@ public class DataTableAni : MonoBehaviour
                 if (tmpCurrPage > 1)
                 {
                     NGUITools.SetActiveSelf(tableList[0].gameObject, true);
-                    _dataProvider.CopyTo((tmpCurrPage - 2) * pageSize, objs, 0, pageSize);
+                    _dataProvider.CopyTo((tmpCurrPage - 2) * pageSize, objs, 0, Math.Min(count - (tmpCurrPage - 2) * pageSize, pageSize));
                     tableList[0].dataProvider = objs;
                 }
                 else
