@@ -53,12 +53,13 @@ public class DisplayObject
     }
 
     /// <summary>
-    /// 重新读取窗口的面板，按当前深度顺序从起始深度起依次排列
+    /// 重新读取窗口的面板，按当前深度顺序从起始深度起依次排列；新加入的面板排在已有面板之上
     /// </summary>
     public void UpdateDepths()
     {
+        UIPanel[] known = panels;
         panels = window.GetComponentsInChildren<UIPanel>(true);
-        UIPanel[] sorted = panels.OrderBy(p => p.depth).ToArray();
+        UIPanel[] sorted = panels.OrderBy(p => !known.Contains(p)).ThenBy(p => p.depth).ToArray();
         for (int i = 0; i < sorted.Length; i++)
         {
             sorted[i].depth = baseDepth + i;
