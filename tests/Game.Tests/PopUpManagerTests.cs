@@ -76,6 +76,11 @@ public class PopUpManagerTests : SceneTest
             Assert.Equal(new[] { 31, 30, 32 }, new[] { D(a, 0), D(a, 1), D(b, 0) });
             mgr.PopUpWindow(a);
             Assert.Equal(new[] { 34, 33 }, new[] { D(a, 0), D(a, 1) });
+            GameObject extra = new GameObject("p");
+            extra.transform.parent = a.transform;
+            extra.AddComponent<UIPanel>().depth = 9;
+            mgr.UpdateDepths(extra);
+            Assert.Equal(new[] { 34, 33, 35 }, new[] { D(a, 0), D(a, 1), D(a, 2) });
             Assert.False(mgr.CloseWindow(a, false));
             Assert.False(a.activeSelf);
             Assert.False(mgr.IsPopUp(a));
