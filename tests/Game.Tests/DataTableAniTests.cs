@@ -7,7 +7,7 @@ public class DataTableAniTests : SceneTest
     List<int> pages = new List<int>();
     List<object> picked = new List<object>();
 
-    DataTableAni Build(int count, bool loop = false)
+    DataTableAni Build(bool loop = false)
     {
         GameObject root = new GameObject("ani");
         root.AddComponent<UIPanel>().baseClipRegion = new Vector4(0, 0, 500, 200);
@@ -38,7 +38,7 @@ public class DataTableAniTests : SceneTest
         a.SelectChangeHandler(picked.Add);
         a.SetCirculatePage(loop);
         List<object> data = new List<object>();
-        for (int i = 0; i < count; i++) data.Add("d" + i);
+        for (int i = 0; i < 12; i++) data.Add("d" + i);
         a.dataProvider = data;
         Host.Steps(5);
         return a;
@@ -63,7 +63,7 @@ public class DataTableAniTests : SceneTest
     [Fact]
     public void ButtonsTurnPagesAndSpringThePanel()
     {
-        DataTableAni a = Build(12);
+        DataTableAni a = Build();
         Assert.Equal("off:", Page(a.table1));
         Assert.Equal("-235: d0 d1 d2 d3 d4", Page(a.table2));
         Assert.Equal("265: d5 d6 d7 d8 d9", Page(a.table3));
@@ -84,7 +84,7 @@ public class DataTableAniTests : SceneTest
     [Fact]
     public void LoopingShowsLastPageBeforeFirst()
     {
-        DataTableAni a = Build(12, true);
+        DataTableAni a = Build(true);
         Assert.Equal("-735: d10 d11", Page(a.table1));
         a.preBtn.SendMessage("OnClick");
         Assert.Equal("-1235: d5 d6 d7 d8 d9", Page(a.table3));
@@ -99,7 +99,7 @@ public class DataTableAniTests : SceneTest
     [Fact]
     public void DraggingPastHalfOrAFifthTurnsThePage()
     {
-        DataTableAni a = Build(12);
+        DataTableAni a = Build();
         Drag(a, -300, 3);
         Assert.Equal(new Vector3(-500, 0, 0), a.scroll.panel.transform.localPosition);
         Drag(a, -60, 0);
@@ -112,7 +112,7 @@ public class DataTableAniTests : SceneTest
     [Fact]
     public void UpdatesAndSelectsItemsByDataIndex()
     {
-        DataTableAni a = Build(12);
+        DataTableAni a = Build();
         a.UpdateItem("x", 3);
         Assert.Equal("x", a.GetTableItem(3).GetComponent<DataTable2Tests.Item>().data);
         a.GetTableItem(1).SendMessage("OnClick");
