@@ -233,7 +233,7 @@ namespace UnityEngine
         /// <summary>Sends Awake/OnEnable or OnDisable through a subtree whose activeInHierarchy changed.</summary>
         internal static void ActivationChanged(GameObject go, bool nowActive)
         {
-            if (!go.m_Active || !go.m_InScene)
+            if (!go.m_InScene)
                 return;
             foreach (Component c in go.m_Components.ToArray())
             {
@@ -251,7 +251,8 @@ namespace UnityEngine
                 }
             }
             foreach (Transform child in go.transform)
-                ActivationChanged(child.gameObject, nowActive);
+                if (child.gameObject.m_Active)
+                    ActivationChanged(child.gameObject, nowActive);
         }
 
         internal static void DestroyNow(Object obj)
