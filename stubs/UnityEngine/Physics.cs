@@ -211,11 +211,12 @@ namespace UnityEngine
                 return;
             State state = m_Current;
             float from = m_Time;
+            bool fresh = m_Fresh;
             m_Time += deltaTime;
-            foreach (AnimationEvent e in state.events)
-                if ((e.time > from || (m_Fresh && e.time == 0)) && e.time <= m_Time && m_Current == state)
-                    gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
             m_Fresh = false;
+            foreach (AnimationEvent e in state.events)
+                if ((e.time > from || (fresh && e.time == 0)) && e.time <= m_Time && m_Current == state)
+                    gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
         }
     }
 }
