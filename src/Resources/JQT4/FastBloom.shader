@@ -1,0 +1,1 @@
+// Placeholder for the bloom shader JQT4/FastBloom (art is not shipped; the engine stand-in draws nothing).
