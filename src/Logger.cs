@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 日志：经 UnityEngine.Debug 输出，可在构造函数和任意线程中调用
+/// 日志：经 UnityEngine.Debug 输出，Debug 可在构造函数和任意线程中调用
 /// </summary>
 public static class Logger
 {
@@ -11,13 +11,11 @@ public static class Logger
     /// </summary>
     public static bool enableLog;
 
-    private static readonly object _lock = new object();
-
     public static void Log(string msg)
     {
         if (enableLog)
         {
-            lock (_lock) Debug.Log(msg);
+            Debug.Log(msg);
         }
     }
 
@@ -25,7 +23,7 @@ public static class Logger
     {
         if (enableLog)
         {
-            lock (_lock) Debug.LogWarning(msg);
+            Debug.LogWarning(msg);
         }
     }
 
@@ -36,7 +34,7 @@ public static class Logger
     {
         if (enableLog)
         {
-            lock (_lock) Debug.Log(msg);
+            Debug.Log(msg);
         }
     }
 
@@ -45,11 +43,11 @@ public static class Logger
     /// </summary>
     public static void LogError(string msg, bool flag = true)
     {
-        lock (_lock) Debug.LogError(msg);
+        Debug.LogError(msg);
     }
 
     public static void LogError(string msg, Exception e)
     {
-        lock (_lock) Debug.LogError(msg + e);
+        Debug.LogError(msg + e);
     }
 }
