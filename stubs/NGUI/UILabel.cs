@@ -83,7 +83,7 @@ public static class NGUIText
         return new Vector2(max, lines.Length * finalLineHeight);
     }
 
-    /// <summary>Breaks lines (after the last space when there is one) so none exceeds rectWidth.</summary>
+    /// <summary>Breaks lines so none exceeds rectWidth: at the last space, which the '\n' replaces, else inside the word.</summary>
     internal static string WrapText(string text)
     {
         if (string.IsNullOrEmpty(text)) return text ?? "";
@@ -111,16 +111,15 @@ public static class NGUIText
             float cw = CharWidth(c);
             if (c == ' ' && w + cw > rectWidth)
             {
-                // A space that does not fit ends the line.
-                sb.Append(' ');
-                if (i + 1 < text.Length && text[i + 1] != '\n') sb.Append('\n');
+                // A space that does not fit ends the line: the '\n' takes its place.
+                sb.Append(i + 1 < text.Length && text[i + 1] != '\n' ? '\n' : ' ');
                 w = 0f;
                 lastSpace = -1;
                 continue;
             }
             if (w > 0f && w + cw > rectWidth && lastSpace >= 0)
             {
-                sb.Insert(lastSpace, '\n');
+                sb[lastSpace] = '\n';
                 w -= widthToSpace;
                 lastSpace = -1;
             }
@@ -133,7 +132,7 @@ public static class NGUIText
             w += cw;
             if (c == ' ')
             {
-                lastSpace = sb.Length;
+                lastSpace = sb.Length - 1;
                 widthToSpace = w;
             }
         }

@@ -332,6 +332,8 @@ namespace UnityEngine
     {
         public Keyframe[] keys = new Keyframe[0];
 
+        public AnimationCurve() { }
+
         public AnimationCurve(params Keyframe[] keys)
         {
             this.keys = keys;

@@ -50,7 +50,7 @@ public class EffectsTests : SceneTest
     }
 
     [Fact]
-    public void CameraShakeFollowsTheCurveAlongTheFaceAndRestoresAtTheEnd()
+    public void CameraShakeCopiedFollowsTheCurveAlongTheFaceAndRestoresAtTheEnd()
     {
         Cam cam = new Cam();
         cam.t.position = new Vector3(0, 5, -10);
@@ -58,6 +58,7 @@ public class EffectsTests : SceneTest
         CameraShake s = Make<CameraShake>("role");
         s.transform.rotation = Quaternion.Euler(0, 90, 0);
         s.shakeAnimParams.Add(Shake("atk", CameraShake.ShakeBeginType.ANIM_ONHIT, CameraShake.ShakeDirection.FACE_DIR));
+        s = (CameraShake)UnityEngine.Object.Instantiate(s);
         s.BeginShake("atk", CameraShake.ShakeBeginType.ANIM_ONHIT);
         Host.Step(0.25f);
         Near(new Vector3(1.5f, 5, -10), cam.t.position);
@@ -344,6 +345,9 @@ public class EffectsTests : SceneTest
         ctrl.Release();
         Assert.Null(IzRolePointLightCtrl.ms_kSig);
         Assert.Null(copy.transform.parent);
+        // The next role finds no light: the scene's is off and the first role's copy is named "(Clone)".
+        IzRolePointLightCtrl next = Make<IzRolePointLightCtrl>("role2");
+        Assert.False(next.Initialize(next.transform, null));
     }
 
     [Fact]
