@@ -306,6 +306,8 @@ public class RichTextField : MonoBehaviour {
 					}
 				}
 			} else {
+				// The inserted tail piece starts its own line.
+				lineStart = clickRectList [i].startIndex;
 				modifyLength = false;
 			}
 			if (clickRectList [i].startIndex + clickRectList [i].length > str.Length) {
@@ -379,10 +381,10 @@ public class RichTextField : MonoBehaviour {
 		int validNum = 0;
 		int lastValidLine = 0;
 		for(int i=0;i<wrapLine.Count;i++){
-			if(str[i-validNum] == '\n'){
-				lines.Add(i-validNum+1);
+			if(str[wrapLine[i]-validNum] == '\n'){
+				lines.Add(wrapLine[i]-validNum+1);
 			}else{
-				lines.Add(i-validNum);
+				lines.Add(wrapLine[i]-validNum);
 				validNum++;
 			}
 		}

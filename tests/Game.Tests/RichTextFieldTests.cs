@@ -51,6 +51,17 @@ public class RichTextFieldTests : SceneTest
     }
 
     [Fact]
+    public void LinksAndFacesAfterWrapsAndNewlinesStayOnTheirText()
+    {
+        RichTextField rt = Build("0123456789 0123456789 0123456789 [a event=\"x:1\"]link[/a] @031\ngo [a event=\"y:2\"]buy a\nweapon[/a] now");
+        Assert.Equal("0123456789 0123456789\n0123456789 link  　\ngo buy a\nweapon now", rt.MyLabel.processedText);
+        Assert.Equal("\n" + new string(' ', 16) + "@031", rt.MyFace.text);
+        ClickAt(rt, 145, 30);
+        ClickAt(rt, 55, 70);
+        Assert.Equal(new[] { "x=1", "y=2" }, got);
+    }
+
+    [Fact]
     public void PressModeAndNewTextRebuildLinks()
     {
         RichTextField rt = Build("[a event=\"a:1\"]one[/a]");
