@@ -201,7 +201,7 @@ public class UIGuideItem : MonoBehaviour
 							{
 								// Background is 70 wider than the label, e.g. a 200-wide text
 								// gives a 270-wide background.
-								bgSprite.width = Mathf.RoundToInt(tipsLabel.drawingDimensions.w) + 70;
+								bgSprite.width = tipsLabel.width + 70;
 							}
 							else
 							{

@@ -673,7 +673,10 @@ namespace Engine
                         }
                     }
                     isAdd = true;
-                    result.Append(numberArray[int.Parse(strNum[i].ToString())]);
+                    // As for 11 to 19, a leading 1 on a 十 position drops its 一. Example: 150000
+                    // gives "十五万".
+                    if (i > 0 || strNum[i] != '1' || (strNum.Length - 1) % 4 != 1)
+                        result.Append(numberArray[int.Parse(strNum[i].ToString())]);
                     result.Append(numberUnits[strNum.Length - i - 1]);
                 }
             }

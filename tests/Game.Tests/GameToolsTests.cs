@@ -50,6 +50,8 @@ public class GameToolsTests : SceneTest
         Assert.Equal("一千零五", GameTools.GetNumberInChiness(1005));
         Assert.Equal("一万零一十", GameTools.GetNumberInChiness(10010));
         Assert.Equal("三亿零二万", GameTools.GetNumberInChiness(300020000));
+        Assert.Equal("十万", GameTools.GetNumberInChiness(100000));
+        Assert.Equal("十五万", GameTools.GetNumberInChiness(150000));
         Assert.Equal("g1g2", GameTools.TransBitMap("12", GameTools.TextColor.Green));
         Assert.Equal("\01", GameTools.TransBitMap("1"));
         Assert.Equal(0, GameTools.GetCharSize(null));

@@ -65,8 +65,10 @@ public class UIGuideItemTests : SceneTest
     public void TimesOutClicksAndTurnsOff()
     {
         UIGuideItem g = Build(3, 5);
+        g.tipsLabel.pivot = UIWidget.Pivot.Top;
         g.CheckStep(3);
         Host.Steps(9, 1f);
+        Assert.Equal(150, g.transform.FindChild("bg").GetComponent<UISprite>().width);
         g.CheckStep(5);
         Host.Steps(9, 1f);
         Assert.DoesNotContain("timeout", log);
