@@ -403,6 +403,10 @@ public class FileTools
 
     public static void MoveFileOrDirectory(string from, string to)
     {
+        if (Directory.Exists(from))
+            Directory.Move(from, to);
+        else
+            File.Move(from, to);
     }
 
     /// <summary>

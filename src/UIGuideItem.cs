@@ -298,6 +298,19 @@ public class UIGuideItem : MonoBehaviour
 
     void Update()
     {
+        // Asks for the effect every 10 frames while showing, until it is loaded.
+        if (_checkEffect && !loadedEffect)
+        {
+            _checkDelay++;
+            if (_checkDelay >= 10)
+            {
+                _checkDelay = 0;
+                if (CheckEffect != null)
+                {
+                    CheckEffect(this);
+                }
+            }
+        }
         // Even while hidden or waiting, Update runs only while the object is active; after
         // timeOutDelay (10) seconds without a step change, OnTimeOut fires and the clock restarts.
         if (autoClickNext)

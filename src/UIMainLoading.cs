@@ -40,6 +40,7 @@ public class UIMainLoading : SingletonMonoBehaviour<UIMainLoading> {
 	float lazyTick = 0;
 	float lazyTime = 0;
 	float lazyBeforeAmount = 0;
+	bool lazyNeedBg;
 	string maintitle;
 	float delay = 0;
 
@@ -341,11 +342,12 @@ public class UIMainLoading : SingletonMonoBehaviour<UIMainLoading> {
 	public void CloseLoading(bool needBg = false,float lazy = 0) {
         // This stops auto-advance and snaps the bar to 100%. With lazy 0 and needBg, only the
         // bottom is hidden and the panel stays active. Without needBg, deactivation is deferred
-        // through CallLater and needClose is set. A non-zero lazy only records timing, and the
-        // panel stays active.
+        // through CallLater and needClose is set. A non-zero lazy keeps the panel up for that many
+        // seconds, after which Update closes it the same way.
         autoSpeed = 0;
 		LoadingPercent = 1;
 		lazyTime = lazy;
+		lazyNeedBg = needBg;
 		lazyBeforeAmount = slider.fillAmount;
         if (lazy == 0)
         {
@@ -414,6 +416,15 @@ public class UIMainLoading : SingletonMonoBehaviour<UIMainLoading> {
                 total_fillAmount += Time.deltaTime * autoSpeed;
             }
 			LoadingPercent = total_fillAmount;
+        }
+
+        if (lazyTime > 0)
+        {
+            lazyTick += Time.deltaTime;
+            if (lazyTick >= lazyTime)
+            {
+                CloseLoading(lazyNeedBg);
+            }
         }
 
         // delay and flashdelay count frames, not seconds. The black cover starts fading after 15

@@ -75,6 +75,10 @@ public class FileToolsTests : SceneTest
         Assert.Equal("a", File.ReadAllText(Path.Combine(sub, "a.txt")));
         Assert.False(File.Exists(Path.Combine(src, "a.txt")));
 
+        FileTools.MoveFileOrDirectory(Path.Combine(copy, "a.txt"), Path.Combine(root, "c.txt"));
+        FileTools.MoveFileOrDirectory(Path.Combine(copy, "sub"), Path.Combine(root, "moved"));
+        Assert.Equal("a", File.ReadAllText(Path.Combine(root, "moved", "b.bmp")));
+        Assert.True(File.Exists(Path.Combine(root, "c.txt")) && FileTools.IsEmptyDirectory(copy));
         FileTools.ClearDirectory(copy);
         Assert.True(FileTools.IsExistDirectory(copy));
         Assert.True(FileTools.IsEmptyDirectory(copy));

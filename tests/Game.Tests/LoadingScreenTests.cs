@@ -97,10 +97,12 @@ public class LoadingScreenTests : SceneTest
         Assert.Equal("100.0%", Text("l_loadingHint"));
         Assert.False(Go("a_bottom").activeSelf);
         ui.CloseLoading(false, 2f);
-        Host.Steps(90);
-        ui.RealCloseLoading();
+        Host.Steps(55);
         Assert.True(ui.gameObject.activeSelf);
+        Host.Steps(10);
+        Assert.False(ui.gameObject.activeSelf);
 
+        ui.ShowLoading();
         ui.SubTitle = "x";
         ui.CloseLoading();
         Assert.True(ui.gameObject.activeSelf);

@@ -84,4 +84,20 @@ public class UIGuideItemTests : SceneTest
         Assert.False(Build().gameObject.activeSelf);
         Assert.Empty(log);
     }
+
+    [Fact]
+    public void AsksForTheEffectEvery10FramesUntilLoaded()
+    {
+        UIGuideItem g = Build(3);
+        int asked = 0;
+        UIGuideItem.CheckEffect = x => x.loadedEffect = ++asked == 2;
+        g.CheckStep(3);
+        Host.Steps(9);
+        Assert.Equal(0, asked);
+        Host.Step();
+        Assert.Equal(1, asked);
+        Host.Steps(30);
+        Assert.Equal(2, asked);
+        UIGuideItem.CheckEffect = null;
+    }
 }
