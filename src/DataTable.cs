@@ -10,6 +10,20 @@ public class DataTable : DataTable2
         set { base.dataProvider = value != null ? System.Array.FindAll(value, d => d != null) : null; }
     }
 
+    // 滚动视图的拖动回调归 DataTableAni：排列时不换成 DataTable2 自己的
+    public override void Reposition()
+    {
+        UIScrollView sw = NGUITools.FindInParents<UIScrollView>(gameObject);
+        UIScrollView.OnDragNotification started = sw != null ? sw.onDragStarted : null;
+        UIScrollView.OnDragNotification finished = sw != null ? sw.onDragFinished : null;
+        base.Reposition();
+        if (sw != null)
+        {
+            sw.onDragStarted = started;
+            sw.onDragFinished = finished;
+        }
+    }
+
     // 面板由 DataTableAni 移动：重新显示时不像 DataTable2 那样把面板滚回起始行
     void OnEnable()
     {

@@ -9,24 +9,23 @@ public class DataTableAniTests : SceneTest
 
     DataTableAni Build(bool loop = false)
     {
+        // One tree made active together, as a prefab is: the carousel wakes before its tables.
         GameObject root = new GameObject("ani");
+        root.SetActive(false);
         root.AddComponent<UIPanel>().baseClipRegion = new Vector4(0, 0, 500, 200);
         root.AddComponent<UIScrollView>();
+        DataTableAni a = root.AddComponent<DataTableAni>();
         DataTable[] t = new DataTable[3];
         for (int i = 0; i < 3; i++)
         {
             GameObject go = new GameObject("t" + i);
-            go.SetActive(false);
             go.transform.parent = root.transform;
             go.transform.localPosition = new Vector3(-735 + 500 * i, 0, 0);
             t[i] = go.AddComponent<DataTable>();
             t[i].tableItem = new GameObject("item");
             t[i].tableItem.SetActive(false);
             t[i].itemW = t[i].itemH = 100;
-            go.SetActive(true);
         }
-        root.SetActive(false);
-        DataTableAni a = root.AddComponent<DataTableAni>();
         a.table1 = t[0];
         a.table2 = t[1];
         a.table3 = t[2];
@@ -102,6 +101,8 @@ public class DataTableAniTests : SceneTest
         DataTableAni a = Build();
         Drag(a, -300, 3);
         Assert.Equal(new Vector3(-500, 0, 0), a.scroll.panel.transform.localPosition);
+        a.DontRepositionOnUpdate(true);
+        a.UpdateItem("x", 5);
         Drag(a, -60, 0);
         Assert.Equal(new Vector2(1000, 0), a.scroll.panel.clipOffset);
         Drag(a, 30, 1);
