@@ -132,8 +132,14 @@ public class CameraShake : MonoBehaviour
     /// <param name="beginType">震动角色的状态</param>
     public void BeginShake(string animName, ShakeBeginType beginType)
     {
-        // The camera is fetched again on every call, and cameraTRS is cleared first so Update
-        // moves nothing when the current camera cannot shake.
+        // A running shake is never restarted or replaced, and keeps its camera; later calls are
+        // ignored until it ends or StopShake runs.
+        if (shaking)
+        {
+            return;
+        }
+        // The camera is fetched again on every call that may start a shake, and cameraTRS is
+        // cleared first so Update moves nothing when the current camera cannot shake.
         shakeCamera = Engine.GameTools.shakeCamera;
         cameraTRS = null;
         if (shakeCamera == null || shakeCamera.CanShake() == false)
@@ -141,12 +147,6 @@ public class CameraShake : MonoBehaviour
 
         cameraTRS = shakeCamera.CameraTransform;
 
-        // A running shake is never restarted or replaced; later calls are ignored until it ends or
-        // StopShake runs.
-        if (shaking)
-        {
-            return;
-        }
         currentShake = null;
         // The first entry matching both name and begin type wins; with no match no shake starts.
         foreach (CameraShakeParam param in shakeAnimParams)

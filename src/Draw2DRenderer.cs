@@ -49,7 +49,9 @@ public class Draw2DRenderer : MonoBehaviour {
     /// 开始渲染
     /// </summary>
     private void Render() {
-        // With no points, the mesh is left cleared, so nothing is drawn.
+        // With no points, the mesh is left cleared, so nothing is drawn. SetPoints may come before
+        // Start, so the filter is fetched here when Start has not yet run.
+        if (meshFilter == null) meshFilter = GetComponent<MeshFilter>();
         Mesh mesh = meshFilter.mesh;
         mesh.Clear();
         if ( points == null || points.Length == 0 ) {

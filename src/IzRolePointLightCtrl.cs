@@ -187,15 +187,16 @@ public class IzRolePointLightCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// Ignored until Initialize succeeds. Turning off stores the current intensity and sets it to
-    /// zero, pushing the zero global at once because Update stops refreshing while inactive.
+    /// Ignored until Initialize succeeds with a Light on the copy. Turning off stores the current
+    /// intensity and sets it to zero, pushing the zero global at once because Update stops
+    /// refreshing while inactive.
     /// </summary>
     public bool enable
     {
         get { return m_bActive; }
         set 
         {
-            if (!m_bHasLight)
+            if (!m_bHasLight || m_kLight == null)
             {
                 return;
             }

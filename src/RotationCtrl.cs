@@ -52,8 +52,9 @@ public class RotationCtrl : MonoBehaviour {
 		
 		if (centerTransform != null) {
 			// Cross product gives a direction perpendicular to the axis, e.g. axis up (0,1,0)
-			// gives (0,0,-1).
+			// gives (0,0,-1). An axis along z is parallel to its swapped vector, so it takes up.
 			dir = Vector3.Cross(rotationAxis, new Vector3(rotationAxis.y, -rotationAxis.x, -rotationAxis.z));
+			if (dir == Vector3.zero) dir = Vector3.Cross(rotationAxis, Vector3.up);
 			radius = (startPos - centerTransform.position).magnitude;
 		}
 	}

@@ -7,7 +7,8 @@ public class Draw2DRendererTests : SceneTest
     public void DrawsOneSquarePerDashPoint()
     {
         Draw2DRenderer d = Make<Draw2DRenderer>();
-        d.points = new[] { new Vector2(0, 0), new Vector2(24, 0), new Vector2(24, 12) };
+        // Points set before Start, as right after AddComponent.
+        d.SetPoints(new[] { new Vector2(0, 0), new Vector2(24, 0), new Vector2(24, 12) });
         Host.Step();
         Mesh mesh = d.GetComponent<MeshFilter>().mesh;
         // 24 long with gap 8: four parts; 12 long: two parts; the shared corner once.

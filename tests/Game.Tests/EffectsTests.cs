@@ -97,6 +97,9 @@ public class EffectsTests : SceneTest
         Assert.Equal(1, cam.starts);
         cam.can = true;
         s.BeginShake("cam", CameraShake.ShakeBeginType.ANIM_ONHIT);
+        // A call while the camera cannot shake leaves the running shake on its camera.
+        cam.can = false;
+        s.BeginShake("cam", CameraShake.ShakeBeginType.ANIM_ONHIT);
         Host.Step(1.5f);
         Near(new Vector3(-4.5f, 1, 0), cam.t.position);
         Host.Step(0.75f);
@@ -114,9 +117,15 @@ public class EffectsTests : SceneTest
         orbit.transform.position = new Vector3(2, 0, 0);
         orbit.centerTransform = new GameObject("center").transform;
         orbit.rotSpeed = 90;
+        RotationCtrl roll = Make<RotationCtrl>("roll");
+        roll.transform.position = new Vector3(0, 2, 0);
+        roll.centerTransform = orbit.centerTransform;
+        roll.rotationAxis = Vector3.forward;
+        roll.rotSpeed = 90;
         Host.Step(1);
         Near(Vector3.right, spin.transform.forward);
         Near(new Vector3(-2, 0, 0), orbit.transform.position);
+        Near(new Vector3(0, -2, 0), roll.transform.position);
         Host.Step(1);
         Near(new Vector3(0, 0, 2), orbit.transform.position);
         orbit.reset = true;
