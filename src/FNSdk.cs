@@ -863,6 +863,7 @@ public class FNSdk
         // the PNG encoder would then have to read.
         byte[] imageBytes = tex.EncodeToPNG();
         tex.Compress(false);
+        UnityEngine.Object.Destroy(tex);
         // The fixed file name means each screenshot overwrites the previous one; the same path is
         // handed to Java below.
         File.WriteAllBytes(Application.persistentDataPath + "/screenShot.png", imageBytes);

@@ -460,7 +460,7 @@ public partial class GameDriver : MonoBehaviour
             {
                 DefaultUI.SetLoadingUpdateTips(
                     string.Format(updateStr, resPackLoadedCount + "/" + totalResPackCount),
-                    (float)(requestLoader.DownloadSize / 1024) / (float)(requestLoader.FileSize / 1024L)
+                    requestLoader.Progress
                     );
             }
             else if (requestLoader != null && requestLoader.IsLoading)
@@ -648,7 +648,9 @@ public partial class GameDriver : MonoBehaviour
         catch (Exception e)
         {
             Logger.LogError("单个资源包文件处理出错[" + requestLoader.CurrentUrl + "]" + e.Message, false);
-
+            // The update stops here, so the cache is not marked as the newest version.
+            requestLoader.enabled = false;
+            OnLoadPackResError();
         }
     }
 

@@ -196,7 +196,8 @@ public class LauncherTests : SceneTest
         {
             foreach (var (breaks, alert, button) in new (Action, string, string)[] {
                 (() => Host.ResourcesPath = copy, "缺失游戏运行所需要的资源，请到官网下载最新完整安装包！", "确定"),
-                (() => { Host.ResourcesPath = res; File.Delete(Path.Combine(cdn.Root, "1.0.0.0_1.0.0.1.zip")); }, "网络不稳定，资源包更新失败，请退出重试", "退出游戏"),
+                (() => { Host.ResourcesPath = res; cdn.Put("1.0.0.0_1.0.0.1.zip", "not a zip"); }, "网络不稳定，资源包更新失败，请退出重试", "退出游戏"),
+                (() => File.Delete(Path.Combine(cdn.Root, "1.0.0.0_1.0.0.1.zip")), "网络不稳定，资源包更新失败，请退出重试", "退出游戏"),
                 (() => File.Delete(Path.Combine(cdn.Root, "version.cfg")), "网络异常导致版本文件加载失败[NotFound]！", "退出游戏"),
                 (() => File.Delete(Path.Combine(cdn.Root, "config.cfg")), "网络异常导致配置文件加载失败[NotFound]！", "退出游戏") })
             {
