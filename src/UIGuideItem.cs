@@ -165,8 +165,7 @@ public class UIGuideItem : MonoBehaviour
 
     void Show()
     {
-        // Any exception, including an unassigned hook, is swallowed, so Show can stop partway
-        // without notice.
+        // Any exception, including an unassigned hook, stops Show partway and is logged.
         try
         {
             NGUITools.SetActiveSelf(this.gameObject, true);
@@ -239,15 +238,21 @@ public class UIGuideItem : MonoBehaviour
                     Singleton<DelayUpdate>.Instance.CallLater((y) =>
                     {
                         // isPauseByMe ensures only the hint that paused the game unpauses it in
-                        // Hidden or Wait; note it is passed false to pause and true to resume.
+                        // Hidden or Wait; note it is passed false to pause and true to resume. A hint
+                        // hidden or waiting before now does not pause, as nothing would resume.
+                        if (!_isShowing)
+                        {
+                            return;
+                        }
                         isPauseByMe = true;
                         PauseGame(false);
                     });
                 });
             }
         }
-        catch
+        catch (System.Exception e)
         {
+            Logger.LogError("引导步骤" + step + "显示出错：", e);
         }
     }
 
@@ -263,8 +268,9 @@ public class UIGuideItem : MonoBehaviour
                 PauseGame(true);
             }
         }
-        catch
+        catch (System.Exception e)
         {
+            Logger.LogError("引导步骤" + step + "隐藏出错：", e);
         }
     }
 
@@ -280,8 +286,9 @@ public class UIGuideItem : MonoBehaviour
                 PauseGame(true);
             }
         }
-        catch
+        catch (System.Exception e)
         {
+            Logger.LogError("引导步骤" + step + "等待出错：", e);
         }
     }
 

@@ -20,8 +20,8 @@ public class UIResizeCollider : MonoBehaviour {
 	void Update () 
     {
         // The widget is polled every fourth frame, so a resize can reach the collider up to three
-        // frames late.
-        if (Time.frameCount % 4 == 0)
+        // frames late. With no widget there is nothing to follow.
+        if (Time.frameCount % 4 == 0 && widget != null)
         {
             if (widget.width != _width
                 || widget.height != _height)

@@ -59,6 +59,11 @@ public class UIGuideItemTests : SceneTest
         Assert.False(g.gameObject.activeSelf);
         Assert.Equal(3u, g.step);
         Assert.Equal(new[] { "wait 5", "pause True", "show 5", "remove" }, log.GetRange(5, 4));
+        // Waiting again before the deferred pause: the game is not paused.
+        g.CheckStep(3);
+        g.CheckStep(4);
+        Host.Steps(2);
+        Assert.DoesNotContain("pause False", log.GetRange(9, log.Count - 9));
     }
 
     [Fact]

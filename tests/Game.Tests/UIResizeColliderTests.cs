@@ -6,6 +6,7 @@ public class UIResizeColliderTests : SceneTest
     [Fact]
     public void ColliderFollowsWidgetEveryFourthFrame()
     {
+        Make<UIResizeCollider>("no widget");
         UIResizeCollider r = Make<UIResizeCollider>();
         r.widget = r.gameObject.AddComponent<UISprite>();
         r.m_collider = r.gameObject.AddComponent<BoxCollider>();
@@ -20,5 +21,6 @@ public class UIResizeColliderTests : SceneTest
         Host.Step();
         Assert.Equal(new Vector3(101, 51, 0), r.m_collider.size);
         Assert.Equal(new Vector3(50, -25, 0), r.m_collider.center);
+        Assert.Empty(Host.Log);
     }
 }
