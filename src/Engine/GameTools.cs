@@ -205,9 +205,7 @@ namespace Engine
             Vector3 forward, float justAngle, float dist)
         {
             var rot = Quaternion.AngleAxis(justAngle, Vector3.up);
-            // dist is not used; forward is rotated but not scaled, so forward's length sets the
-            // offset.
-            var finalTargetPos = targetPos + rot * forward; //近战npc移动的目标点
+            var finalTargetPos = targetPos + rot * forward * dist; //近战npc移动的目标点
 
             return finalTargetPos;
         }

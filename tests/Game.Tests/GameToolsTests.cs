@@ -80,6 +80,7 @@ public class GameToolsTests : SceneTest
         Assert.True(GameTools.Approximately(new Vector3(0, 0, 2), GameTools.GetAngleWalkablePoint(Vector3.zero, Vector3.forward, 2, 0)));
         Assert.True(GameTools.Approximately(new Vector3(4, 0, 0), GameTools.GetLineWalkablePoint(new Vector3(0, 2, 0), Vector3.right, 3, 1, 1)));
         Assert.Equal(Vector3.up, GameTools.GetLineWalkablePoint(Vector3.up, Vector3.right, 3, 1, 0));
+        Assert.True(GameTools.Approximately(new Vector3(4, 0, 1), GameTools.GetDestinationByTarget(new Vector3(1, 0, 1), Vector3.forward, 90, 3)));
 
         Camera cam = Make<Camera>("UICamera");
         cam.transform.position = new Vector3(0, 0, -10);
