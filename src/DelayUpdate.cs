@@ -14,7 +14,7 @@ public class DelayUpdate : Singleton<DelayUpdate>, Engine.ITick {
     /// <summary>
     /// 单个延时回调项
     /// </summary>
-    public struct DelayCallItem {
+    public class DelayCallItem {
         public DelayCall call;
         public object[] args;
         public bool stopExecute;
@@ -47,7 +47,7 @@ public class DelayUpdate : Singleton<DelayUpdate>, Engine.ITick {
         // callback that re-registers itself while running is queued for the next tick.
         for ( int i = 0; i < addToQueues.Count; i ++ ) {
             if ( addToQueues[ i ].call == call ) {
-                return this.item;
+                return addToQueues[ i ];
             }
         }
         DelayCallItem item = new DelayCallItem();

@@ -58,6 +58,10 @@ public class DelayUpdateTests : SceneTest
         d.CallLaterMore(Count);
         Host.Step();
         Assert.Equal(3, calls.Count);
+        DelayUpdate.DelayCallItem item = d.CallLater(Count);
+        item.stopExecute = true;
+        Host.Step();
+        Assert.Equal(3, calls.Count);
     }
 
     [Fact]
