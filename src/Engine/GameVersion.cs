@@ -60,9 +60,7 @@ namespace Engine
 		
 		public override int GetHashCode()
 		{
-			// Equal versions can give different hash codes, so this type should not be used as a
-			// key.
-			return base.GetHashCode();
+			return ((main * 31 + sub) * 31 + tiny) * 31 + atomic;
 		}
 
         public override string ToString()
@@ -106,15 +104,10 @@ namespace Engine
         
         public static GameVersion operator +(GameVersion v0,int v1)
         {
-            int r=v0.main*1000 + v0.sub*100 + v0.tiny*10+v0.atomic;
+            // Parts are unbounded and compared one by one: the sum goes to the last part, no carry.
+            int r=v0.atomic;
             r+=v1;
-            string str=System.Convert.ToString(r);
-            // Pads a zero main part back to four digits. Results below 100 or over 9999 index the
-            // wrong characters or throw.
-            if(r<1000) {
-                str="0"+str;
-            }
-            return Create(str[0]+"."+str[1]+"."+str[2]+"."+str[3]);
+            return Create(v0.main+"."+v0.sub+"."+v0.tiny+"."+r);
         }
 
 	}

@@ -39,11 +39,12 @@ public class GameVersionTests
     }
 
     [Fact]
-    public void AddCarriesDigitByDigit()
+    public void AddStepsTheLastPart()
     {
         Assert.Equal("1.2.3.5", (V("1.2.3.4") + 1).ToString());
-        Assert.Equal("1.2.4.0", (V("1.2.3.9") + 1).ToString());
-        Assert.Equal("2.0.0.0", (V("1.9.9.9") + 1).ToString());
+        Assert.Equal("1.2.3.10", (V("1.2.3.9") + 1).ToString());
+        Assert.Equal("1.10.0.1", (V("1.10.0.0") + 1).ToString());
         Assert.Equal("0.1.2.4", (V("0.1.2.3") + 1).ToString());
+        Assert.Equal("0.0.0.15", (V("0.0.0.5") + 10).ToString());
     }
 }
