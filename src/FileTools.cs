@@ -84,9 +84,7 @@ public class FileTools
     {
         try
         {
-            // isSearchChild is ignored and subfolders are always searched, so passing false gives
-            // the same result as true.
-            string[] fileNames = GetFileNames(directoryPath, searchPattern, true);
+            string[] fileNames = GetFileNames(directoryPath, searchPattern, isSearchChild);
             if (fileNames.Length == 0)
                 return false;
             return true;
@@ -143,8 +141,14 @@ public class FileTools
             {
                 FileInfo f = new FileInfo(filePath);
                 FileStream fs = f.Create();
-                fs.Write(buffer, 0, buffer.Length);
-                fs.Close();
+                try
+                {
+                    fs.Write(buffer, 0, buffer.Length);
+                }
+                finally
+                {
+                    fs.Close();
+                }
             }
         }
         catch (Exception ex)
@@ -416,12 +420,13 @@ public class FileTools
     {
         try
         {
-            // Needs a seekable stream with a known Length. A single Read call may return fewer
-            // bytes than asked, and the count it returns is not checked. The stream is always
-            // closed, even on success.
+            // Needs a seekable stream with a known Length. Read is repeated until the buffer is
+            // full or the stream ends. The stream is always closed, even on success.
             byte[] buffer = new byte[stream.Length];
             //读取流中的内容
-            stream.Read(buffer, 0, Convert.ToInt32(stream.Length));
+            int offset = 0, count;
+            while (offset < buffer.Length && (count = stream.Read(buffer, offset, buffer.Length - offset)) > 0)
+                offset += count;
             //返回字节数组
             return buffer;
         }
@@ -516,8 +521,8 @@ public class FileTools
         //write to file
         try
         {
-            // Only the create step is guarded. A write failure after it throws and leaves the file
-            // open.
+            // Only the create step is guarded. A write failure after it throws; the file is still
+            // closed.
             file = File.Create(path);
         }
         catch (Exception e)
@@ -525,8 +530,14 @@ public class FileTools
             NGUIDebug.Log(e.Message);
             return false;
         }
-        file.Write(bytes, 0, bytes.Length);
-        file.Close();
+        try
+        {
+            file.Write(bytes, 0, bytes.Length);
+        }
+        finally
+        {
+            file.Close();
+        }
         return true;
     }
 
@@ -545,8 +556,8 @@ public class FileTools
     public static string GetFileNameNoExtension(string filePath)
     {
         FileInfo f = new FileInfo(filePath);
-        // Everything from the first dot on is dropped. Example: "a.tar.gz" gives "a".
-        return f.Name.Split('.')[0];
+        // Only the last extension is dropped. Example: "a.tar.gz" gives "a.tar".
+        return Path.GetFileNameWithoutExtension(f.Name);
     }
 
     /// <summary>

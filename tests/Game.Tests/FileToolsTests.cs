@@ -59,7 +59,7 @@ public class FileToolsTests : SceneTest
         File.WriteAllText(Path.Combine(src, "a.txt"), "a");
         File.WriteAllText(Path.Combine(sub, "b.bmp"), "bb");
         Assert.False(FileTools.Contains(src, "*.bmp"));
-        Assert.True(FileTools.Contains(src, "*.bmp", false));
+        Assert.True(FileTools.Contains(src, "*.bmp", true));
         Assert.Single(FileTools.GetFileNames(src));
         Assert.Equal(2, FileTools.GetFileNames(src, "*", true).Length);
         Assert.Single(FileTools.GetDirectories(src, "s*", true));
@@ -98,7 +98,7 @@ public class FileToolsTests : SceneTest
     {
         string f = Path.Combine("data", "pack.tar.gz");
         Assert.Equal("pack.tar.gz", FileTools.GetFileName(f));
-        Assert.Equal("pack", FileTools.GetFileNameNoExtension(f));
+        Assert.Equal("pack.tar", FileTools.GetFileNameNoExtension(f));
         Assert.Equal(".gz", FileTools.GetExtension(f));
         Assert.Equal("data", FileTools.GetDiretoryName(Path.Combine("x", "data")));
     }
