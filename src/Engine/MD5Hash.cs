@@ -19,6 +19,7 @@ namespace Engine
             MD5 md5 = MD5.Create();
 
             byte[] hash = md5.ComputeHash(input);
+            md5.Clear();
 
             StringBuilder sb = new StringBuilder();
 
@@ -37,6 +38,7 @@ namespace Engine
             // Reads from the stream's current position to its end and does not reset the position
             // or close the stream.
             byte[] hash = md5.ComputeHash(stream);
+            md5.Clear();
 
             StringBuilder sb = new StringBuilder();
 
