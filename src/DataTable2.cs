@@ -130,6 +130,8 @@ public class DataTable2 : UITable
             isBeginAdd = !isBeginAdd;
             if (isBeginAdd)
             {
+                // A start beyond a shorter data set counts down from the last item.
+                bIndex = Math.Min(bIndex, dataCount - 1);
                 for (int i = 0; i < (_dynamicLoad ? preFrameCount : dataCount); i++)
                 {
                     // bIndex and eIndex are passed to AddItem as item indexes, not as rows.

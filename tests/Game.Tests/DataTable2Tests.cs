@@ -80,6 +80,10 @@ public class DataTable2Tests : SceneTest
         Assert.False(Active(t, 3));
         t.UpdateItem("x", 1);
         Assert.Equal("x", t.GetTableItem(1).GetComponent<Item>().data);
+
+        DataTable2 one = Build(UIScrollView.Movement.Vertical, 1, 3);
+        Host.Steps(4);
+        Assert.Equal("d0", one.GetTableItem(0).GetComponent<Item>().data);
     }
 
     [Fact]
