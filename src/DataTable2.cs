@@ -89,10 +89,10 @@ public class DataTable2 : UITable
     }
     public void InitIndex(int index = 0, int myselectIndex = -1)
     {
-        // Loading starts at the row of index and grows outward: eIndex counts up from there,
-        // bIndex counts down from the row before. InitIndex(7) with 3 columns gives eIndex 2 and
-        // bIndex 1.
-        eIndex = index / columns;
+        // Loading starts at the first item of the row of index and grows outward: eIndex counts up
+        // from there, bIndex counts down from the item before. InitIndex(7) with 3 columns gives
+        // eIndex 6 and bIndex 5.
+        eIndex = index / columns * columns;
         bIndex = eIndex - 1;
         selectedIndex = myselectIndex;
     }
@@ -103,13 +103,13 @@ public class DataTable2 : UITable
         {
             // Moves clip and panel together by whole rows so the start row shows without visible
             // motion. A horizontal table scrolls toward +x and a vertical one toward -y.
-            mPanel.clipOffset = m_panel_clip + new Vector2(itemW * eIndex, 0);
-            mPanel.transform.localPosition = m_panel - new Vector3(itemW * eIndex, 0);
+            mPanel.clipOffset = m_panel_clip + new Vector2(itemW * (eIndex / columns), 0);
+            mPanel.transform.localPosition = m_panel - new Vector3(itemW * (eIndex / columns), 0);
         }
         else
         {
-            mPanel.clipOffset = m_panel_clip - new Vector2(0, itemH * eIndex);
-            mPanel.transform.localPosition = m_panel + new Vector3(0, itemH * eIndex);
+            mPanel.clipOffset = m_panel_clip - new Vector2(0, itemH * (eIndex / columns));
+            mPanel.transform.localPosition = m_panel + new Vector3(0, itemH * (eIndex / columns));
         }
         foreach (var item in itemDic.Values)
         {

@@ -53,8 +53,8 @@ public class DataTable2Tests : SceneTest
         Assert.Equal(new Vector3(0, 100, 0), panel.transform.localPosition);
         Host.Step();
         Assert.Equal(3, t.transform.childCount);
-        Assert.Equal(new object[] { "d3" }, picked);
         Host.Steps(8);
+        Assert.Equal(new object[] { "d3" }, picked);
         Assert.Equal(16, t.transform.childCount);
         Assert.Equal(new Vector3(150, -125, 0), t.GetTableItem(5).transform.localPosition);
         Assert.Equal("d5", t.GetTableItem(5).GetComponent<Item>().data);
