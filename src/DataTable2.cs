@@ -439,10 +439,10 @@ public class DataTable2 : UITable
         if (uIEventListener == null)
         {
             uIEventListener = item.AddComponent<UIEventListener>();
-            // The click handler is added only when the listener is new, so it is not added twice
-            // to a prefab that already has a listener.
-            uIEventListener.onClick += ItemClickHandler;
         }
+        // Each new item is a fresh copy, so the handler is added once, also to a listener the
+        // prefab already has.
+        uIEventListener.onClick += ItemClickHandler;
     }
 
     void ItemClickHandler(GameObject go)

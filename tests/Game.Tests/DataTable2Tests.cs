@@ -90,8 +90,11 @@ public class DataTable2Tests : SceneTest
     public void HorizontalPlacesByColumnAndSnapsAfterDragWhenAsked()
     {
         DataTable2 t = Build(UIScrollView.Movement.Horizontal, 6, 10);
+        t.tableItem.AddComponent<UIEventListener>();
         Host.Steps(4);
         Assert.Equal(new Vector3(250, 25, 0), t.GetTableItem(5).transform.localPosition);
+        t.GetTableItem(1).SendMessage("OnClick");
+        Assert.Equal(new object[] { "d1" }, picked);
         UIScrollView sv = t.transform.parent.GetComponent<UIScrollView>();
         UIPanel panel = sv.panel;
         Drag(sv, -70);
