@@ -214,13 +214,14 @@ public class DataTable2 : UITable
         GameObject tableItem;
         itemDic.TryGetValue(index, out tableItem);
         // An item that is not built yet only gets its data changed, and it shows when it is
-        // created. A built item has its renderer updated at once.
+        // created. A built item also has its renderer updated at once.
         if (tableItem == null)
         {
             _dataProvider[index] = data;
         }
         else
         {
+            _dataProvider[index] = data;
             (tableItem.GetComponent(typeof(IDataRenderer)) as IDataRenderer).data = data;
             Singleton<PopUpManager>.Instance.UpdateDepths(gameObject);
             if (_repositionWhenUpdateItem)

@@ -80,6 +80,7 @@ public class DataTable2Tests : SceneTest
         Assert.False(Active(t, 3));
         t.UpdateItem("x", 1);
         Assert.Equal("x", t.GetTableItem(1).GetComponent<Item>().data);
+        Assert.Equal("x", t.dataProvider[1]);
 
         DataTable2 one = Build(UIScrollView.Movement.Vertical, 1, 3);
         Host.Steps(4);
