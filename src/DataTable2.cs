@@ -508,29 +508,30 @@ public class DataTable2 : UITable
         if (dragEnd)
         {
             // The drag direction comes from how far the clip region moved since DragStarted. No
-            // movement means no snapping.
+            // movement means no snapping. Rows are counted from m_panel_clip, the clip offset kept
+            // with m_panel, so clip and panel move together as in SetDataTabel.
             Vector4 delta = mPanel.finalClipRegion - beginPos;
             if (isHorizontal)
             {
                 if (delta.x < 0)
                 {
                     //向左
-                    float val = mPanel.clipOffset.x - mPanel.baseClipRegion.x;
+                    float val = mPanel.clipOffset.x - m_panel_clip.x;
 
                     // Dragging left snaps down to a whole item. The cast to int cuts toward zero,
                     // so val 250 with itemW 100 gives 2 and the offset becomes 200.
                     int tmpIndex = (int)val / itemW;
-                    mPanel.clipOffset = (Vector2)mPanel.baseClipRegion + new Vector2(itemW * tmpIndex, 0);
+                    mPanel.clipOffset = m_panel_clip + new Vector2(itemW * tmpIndex, 0);
                     mPanel.transform.localPosition = m_panel - new Vector3(itemW * tmpIndex, 0);
                 }
                 else if (delta.x > 0)
                 {
-                    float val = mPanel.clipOffset.x + mPanel.width - mPanel.baseClipRegion.x;
+                    float val = mPanel.clipOffset.x + mPanel.width - m_panel_clip.x;
 
                     // Dragging right snaps the right edge up to the next whole item. The right
                     // edge at 250 with itemW 100 gives 3, so the edge lines up at 300.
                     int tmpIndex = (int)val / itemW+1;
-                    mPanel.clipOffset = (Vector2)mPanel.baseClipRegion + new Vector2(itemW * tmpIndex - mPanel.width, 0);
+                    mPanel.clipOffset = m_panel_clip + new Vector2(itemW * tmpIndex - mPanel.width, 0);
                     mPanel.transform.localPosition = m_panel - new Vector3(itemW * tmpIndex - mPanel.width, 0);
                 }
 
@@ -540,16 +541,16 @@ public class DataTable2 : UITable
                 if (delta.y > 0)
                 {
                     // For a vertical table y is negated, because content scrolls toward -y.
-                    float val = -mPanel.clipOffset.y - mPanel.baseClipRegion.y;
+                    float val = -mPanel.clipOffset.y + m_panel_clip.y;
                     int tmpIndex = (int)val / itemH;
-                    mPanel.clipOffset = (Vector2)mPanel.baseClipRegion - new Vector2(0, itemH * tmpIndex);
+                    mPanel.clipOffset = m_panel_clip - new Vector2(0, itemH * tmpIndex);
                     mPanel.transform.localPosition = m_panel + new Vector3(0, itemH * tmpIndex);
                 }
                 else if (delta.y < 0)
                 {
-                    float val = -mPanel.clipOffset.y + mPanel.height - mPanel.baseClipRegion.y;
+                    float val = -mPanel.clipOffset.y + mPanel.height + m_panel_clip.y;
                     int tmpIndex = (int)val / itemH+1;
-                    mPanel.clipOffset = (Vector2)mPanel.baseClipRegion - new Vector2(0, itemH * tmpIndex - mPanel.height);
+                    mPanel.clipOffset = m_panel_clip - new Vector2(0, itemH * tmpIndex - mPanel.height);
                     mPanel.transform.localPosition = m_panel + new Vector3(0, itemH * tmpIndex - mPanel.height);
                 } 
             }

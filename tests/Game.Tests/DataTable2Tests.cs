@@ -109,10 +109,26 @@ public class DataTable2Tests : SceneTest
         Assert.Equal(Vector3.zero, panel.transform.localPosition);
     }
 
-    static void Drag(UIScrollView sv, float dx)
+    [Fact]
+    public void VerticalSnapsToWholeRowsWithTheClipCentreOffset()
+    {
+        DataTable2 t = Build(UIScrollView.Movement.Vertical, 16, 10);
+        UIPanel panel = t.transform.parent.GetComponent<UIPanel>();
+        panel.baseClipRegion = new Vector4(0, -100, 300, 200);
+        Host.Steps(4);
+        t.Interface(true);
+        Drag(panel.GetComponent<UIScrollView>(), 0, 10);
+        Assert.Equal(new Vector2(0, -150), panel.clipOffset);
+        Assert.Equal(new Vector3(0, 150, 0), panel.transform.localPosition);
+        Drag(panel.GetComponent<UIScrollView>(), 0, -20);
+        Assert.Equal(new Vector2(0, -100), panel.clipOffset);
+        Assert.Equal(new Vector3(0, 100, 0), panel.transform.localPosition);
+    }
+
+    static void Drag(UIScrollView sv, float dx, float dy = 0)
     {
         sv.SendMessage("OnPress", true);
-        sv.SendMessage("OnDrag", new Vector2(dx, 0));
+        sv.SendMessage("OnDrag", new Vector2(dx, dy));
         sv.SendMessage("OnPress", false);
     }
 }
