@@ -184,8 +184,8 @@ public class DataTable2 : UITable
             m_panel = mPanel.transform.localPosition;
             m_panel_clip = mPanel.GetComponent<UIPanel>().clipOffset;
 
-            // Each call adds OnMove to onClipMove again, so calling Reposition more than once adds
-            // the same handler again.
+            // Removed first, so calling Reposition more than once keeps a single handler.
+            mPanel.onClipMove -= OnMove;
             mPanel.onClipMove += OnMove;
 
             UIScrollView sw = NGUITools.FindInParents<UIScrollView>(gameObject);
