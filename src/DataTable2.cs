@@ -493,6 +493,10 @@ public class DataTable2 : UITable
             IDataRenderer render = go.GetComponent(typeof(IDataRenderer)) as IDataRenderer;
             if (render != null)
             {
+                if (value && currentSelected != null)
+                {
+                    currentSelected.SetSelected(false);
+                }
                 render.SetSelected(value);
                 if (value)
                 {
