@@ -551,6 +551,12 @@ public class DataTableAni : MonoBehaviour
     /// </summary>
     public void ToPage(int page)
     {
+        // When looping, a page out of range wraps round as in CheckPage; the loop below would
+        // never reach it.
+        if (m_circulatePage && (page < 1 || page > allPage))
+        {
+            page = page < 1 ? allPage : 1;
+        }
         if (page != currPage)
         {
             if (!isAwaked)

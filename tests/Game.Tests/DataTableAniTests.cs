@@ -93,6 +93,8 @@ public class DataTableAniTests : SceneTest
         Assert.Equal("-235: d0 d1 d2 d3 d4", Page(a.table2));
         Assert.Equal("265: d5 d6 d7 d8 d9", Page(a.table3));
         Assert.Equal("765: d10 d11", Page(a.table1));
+        a.ToPage(0);
+        Assert.Equal(new object[] { "d10", "d11" }, a.GetCurrpageData());
     }
 
     [Fact]
