@@ -163,14 +163,14 @@ public class TabBar : UITable_old
             for (int i = buttonList.Count; i < tabText.Length; i++)
             {
                 // With more than one prefab, prefab 0 is the first tab, prefab 2 the last and
-                // prefab 1 the middle ones, so it needs at least three entries. A single tab uses
-                // prefab 0.
+                // prefab 1 the middle ones; with two prefabs, prefab 1 is also the last. A single
+                // tab uses prefab 0.
                 if(tabObject.Length > 1)
                 {
                     if(i == 0)
                         toggle = ((GameObject) GameObject.Instantiate(tabObject[0])).GetComponent<ToggleButton>();
                     else if (i == tabText.Length - 1)
-                        toggle = ((GameObject) GameObject.Instantiate(tabObject[2])).GetComponent<ToggleButton>();
+                        toggle = ((GameObject) GameObject.Instantiate(tabObject[Mathf.Min(2, tabObject.Length - 1)])).GetComponent<ToggleButton>();
                     else
                         toggle = ((GameObject) GameObject.Instantiate(tabObject[1])).GetComponent<ToggleButton>();
                 }

@@ -5,6 +5,7 @@ using Xunit;
 public class TabBarTests : SceneTest
 {
     List<int> calls = new List<int>();
+    GameObject[] prefabs;
 
     static GameObject Tab(string sprite)
     {
@@ -27,7 +28,7 @@ public class TabBarTests : SceneTest
         GameObject go = new GameObject("bar");
         go.SetActive(false);
         T bar = go.AddComponent<T>();
-        bar.tabObject = new[] { Tab("first"), Tab("mid"), Tab("last") };
+        bar.tabObject = prefabs ?? new[] { Tab("first"), Tab("mid"), Tab("last") };
         bar.tabText = texts;
         bar.selectionChangeHander = calls.Add;
         ScrollTabBar sb = bar as ScrollTabBar;
@@ -70,6 +71,9 @@ public class TabBarTests : SceneTest
         Press(bar, 2);
         Assert.Equal(new[] { 0, 2, 2 }, calls);
         Assert.Equal(2, bar.SelectedIndex);
+
+        prefabs = new[] { Tab("first"), Tab("rest") };
+        Assert.Equal(new[] { "first_1", "rest_2", "rest_2" }, Sprites(Build<TabBar>("A", "B", "C")));
     }
 
     static string[] Sprites(TabBar bar)
