@@ -187,12 +187,12 @@ public class TabBar : UITable_old
                 toggle.isChangeColorOnSelect = _selectedUpdateColor;
             }
             // cacheSize is taken from the last newly created button. It is left unchanged when the
-            // list shrinks, and falls back to 100x100 when no button was added.
+            // list shrinks or no button was added, and falls back to 100x100 while none is known.
             if(toggle != null)
             {
                 cacheSize = toggle.GetButtonSize();
             }
-            else
+            else if (cacheSize == Vector2.zero)
             {
                 cacheSize = new Vector2(100f, 100f);
             }
