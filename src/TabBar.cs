@@ -90,6 +90,10 @@ public class TabBar : UITable_old
         if (currentSelected != null)
         {
             currentSelected.selected = false;
+            if (_selectUpdateSize)
+            {
+                currentSelected.UpdateButtonSize((int)cacheSize.x, (int)cacheSize.y);
+            }
             currentSelected = null;
             _selectedIndex = -1;
         }
