@@ -248,6 +248,10 @@ public class TabBar : UITable_old
         }
         else
         {
+            if (buttonList.Count == 0)
+            {
+                return;
+            }
             if (_selectUpdateSize)
             {
                 if (currentSelected != null)
