@@ -121,11 +121,11 @@ public class ToggleButton : MonoBehaviour
                         {
                             if (selected)
                             {
-                                sprite.color = selectedColor;
+                                sprite.color = selectedColor_bg;
                             }
                             else
                             {
-                                sprite.color = notSelectedColor;
+                                sprite.color = notSelectedColor_bg;
                             }
                         }
                         else
