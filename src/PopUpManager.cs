@@ -57,8 +57,8 @@ public class PopUpManager : Singleton<PopUpManager>
     }
 
     /// <summary>
-    /// Returns null when "UIMain" is missing, but the instantiated panel object is not destroyed in
-    /// that case.
+    /// Returns null when "UIMain" is missing, and the instantiated panel object is destroyed in that
+    /// case.
     /// </summary>
     public T CreatePanel<T>(Object panelAsset, string panelName) where T : UnityEngine.Component
     {
@@ -68,6 +68,7 @@ public class PopUpManager : Singleton<PopUpManager>
         if (root == null)
         {
             Logger.LogWarn("can not find root");
+            Object.Destroy(panel);
             return null;
         }
         Engine.GameTools.SetParent(root.transform, panel);
