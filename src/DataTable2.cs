@@ -252,10 +252,6 @@ public class DataTable2 : UITable
                 IDataRenderer render = pair.Value != null ? pair.Value.GetComponent(typeof(IDataRenderer)) as IDataRenderer : null;
                 if (pair.Key < dataCount && render != null && value.Equals(render.data))
                 {
-                    if (currentSelected != null)
-                    {
-                        currentSelected.SetSelected(false);
-                    }
                     SetItemVisble(pair.Key, true);
                     return;
                 }

@@ -20,7 +20,6 @@ public class DelayUpdate : Singleton<DelayUpdate>, Engine.ITick {
         public bool stopExecute;
     }
 
-    private DelayCallItem item;
     /// <summary>
     /// 即将加入队列
     /// </summary>
