@@ -31,18 +31,18 @@ public class FNSdk
         }
     }
 
-    private AndroidJavaObject _staticJavaObject;
+    private AndroidJavaObject _currentActivity;
 
     void InitJavaFunction()
     {
-        // Only on Android is the activity fetched. Everywhere else _staticJavaObject stays null,
+        // Only on Android is the activity fetched. Everywhere else _currentActivity stays null,
         // so every call below is a no-op or returns its default.
         if (Application.platform == RuntimePlatform.Android)
         {
             try
             {
                 AndroidJavaClass playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                _staticJavaObject = playerClass.GetStatic<AndroidJavaObject>("currentActivity");
+                _currentActivity = playerClass.GetStatic<AndroidJavaObject>("currentActivity");
             }
             catch (System.Exception e)
             {
@@ -61,7 +61,7 @@ public class FNSdk
     {
         try
         {
-            if (_staticJavaObject == null)
+            if (_currentActivity == null)
             {
                 return defaultValue;
             }
@@ -69,7 +69,7 @@ public class FNSdk
             // signature is built from the runtime argument types. Java names here mix cases
             // ("setDebug", "SetLogEnabled"), so keep each one exactly as the Java side declares
             // it.
-            return _staticJavaObject.Call<T>(funname, args);
+            return _currentActivity.Call<T>(funname, args);
         }
         catch (System.Exception e)
         {
@@ -86,11 +86,11 @@ public class FNSdk
     {
         try
         {
-            if (_staticJavaObject == null)
+            if (_currentActivity == null)
             {
                 return;
             }
-            _staticJavaObject.Call(funname, args);
+            _currentActivity.Call(funname, args);
         }
         catch (System.Exception e)
         {
@@ -825,12 +825,12 @@ public class FNSdk
     /// <summary>
     /// 微信分享链接
     /// </summary>
-    public void WeiXinShare(string url, string tilte, string description)
+    public void WeiXinShare(string url, string title, string description)
     {
         // 1 marks a link share; it is set before the Java call for the same reason as the
         // screenshot path.
         currShareType = 1;
-        CallFnSdkAndroidFunction("ShareURLToWeiXin", url, tilte, description);
+        CallFnSdkAndroidFunction("ShareURLToWeiXin", url, title, description);
     }
 
     /// <summary>

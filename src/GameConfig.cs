@@ -69,13 +69,13 @@ public class GameConfig
         GAMECORE_PATH = CACHE_PATH + "/gamecore.data";
     }
 
-    public static void SetProgramVersion(string ver1, string ver2)
+    public static void SetProgramVersion(string programVer, string resourceVer)
     {
-        remoteprogramVer = ver1;
-        remoteresourceVer = ver2;
+        remoteprogramVer = programVer;
+        remoteresourceVer = resourceVer;
     }
 
-    private static string RelpaceParams(string value)
+    private static string ReplaceParams(string value)
     {
         value = value.Replace("${ver}", remoteprogramVer);
         return value;

@@ -7,6 +7,7 @@ using Engine;
 using System.Text;
 using System;
 using System.Reflection;
+using System.Net;
 
 public partial class GameDriver : MonoBehaviour
 {
@@ -58,8 +59,7 @@ public partial class GameDriver : MonoBehaviour
         FNSdk.Instance.SetAndroidCallbackUnityObjectName(gameObject.name);
         FNSdk.Instance.InitSupportFuncCallBackUnity();
 
-        UnityEngine.Object obj = Resources.Load("UICamera");
-        GameObject uiCameraObj = Instantiate(obj) as GameObject;
+        GameObject uiCameraObj = Instantiate(Resources.Load("UICamera")) as GameObject;
         uiCameraObj.name = "UICamera";
         GameTools.uiCamera = uiCameraObj.GetComponent<Camera>();
         DontDestroyOnLoad(uiCameraObj);
@@ -159,7 +159,7 @@ public partial class GameDriver : MonoBehaviour
                 GetGameVersions();
             }, null, () =>
             {
-                string code = ((int)requestLoader.statusCode == 200) ? string.Empty : "[" + requestLoader.statusCode + "]";
+                string code = (requestLoader.statusCode == HttpStatusCode.OK) ? string.Empty : "[" + requestLoader.statusCode + "]";
                 DefaultUI.ShowAlert("网络异常导致配置文件加载失败" + code + "！", MyButton.ButtonType.OK,
                     OnExitGame, "退出游戏", "取消");
             });
@@ -187,10 +187,10 @@ public partial class GameDriver : MonoBehaviour
                 sr.ReadLine();
                 sr.ReadLine();
                 sr.ReadLine();
-                var line9 = sr.ReadLine();//资源更新测试模式
-                if (!string.IsNullOrEmpty(line9))
+                var line5 = sr.ReadLine();//资源更新测试模式
+                if (!string.IsNullOrEmpty(line5))
                 {
-                    GameConfig.patchTestMode = line9 == "true" ? true : false;
+                    GameConfig.patchTestMode = line5 == "true" ? true : false;
                 }
                 Logger.Log("资源更新测试模式:" + GameConfig.patchTestMode);
 
@@ -212,7 +212,7 @@ public partial class GameDriver : MonoBehaviour
             }
         }, null, () =>
         {
-            string code = ((int)requestLoader.statusCode == 200) ? string.Empty : "[" + requestLoader.statusCode + "]";
+            string code = (requestLoader.statusCode == HttpStatusCode.OK) ? string.Empty : "[" + requestLoader.statusCode + "]";
             DefaultUI.ShowAlert("网络异常导致版本文件加载失败" + code + "！", MyButton.ButtonType.OK,
                 OnExitGame, "退出游戏", "取消");
         });
@@ -447,7 +447,7 @@ public partial class GameDriver : MonoBehaviour
             if (isAssetsCopying)
             {
                 float copiedCount = FNSdk.Instance.GetCurrentCopyCount();
-                percent = (float)copiedCount / localAssetsCount;
+                percent = copiedCount / localAssetsCount;
                 if (FNSdk.Instance.IsCopying() == false)
                 {
                     isAssetsCopying = false;
