@@ -19,7 +19,7 @@ public class DataTable2 : UITable
     public Action<object> selctedChangeHandler;
     public bool isOpenData = false;//是否是第一次显示
 
-    Vector3 m_panel;
+    Vector3 m_panelPos;
     Vector2 m_panel_clip;
 
     Dictionary<int, GameObject> itemDic = new Dictionary<int, GameObject>();
@@ -70,7 +70,7 @@ public class DataTable2 : UITable
                     currentSelected.SetSelected(false);
                     currentSelected = null;
                 }
-                Singleton<DelayUpdate>.Instance.CallLater(SetDataTabel);
+                Singleton<DelayUpdate>.Instance.CallLater(SetDataTable);
                 isOpenData = false;
             }
             else
@@ -79,7 +79,7 @@ public class DataTable2 : UITable
                 {
                     NGUITools.SetActive(item, false);
                 }
-                DataTabelUpdate();
+                DataTableUpdate();
             }
         }
         get
@@ -97,27 +97,27 @@ public class DataTable2 : UITable
         selectedIndex = myselectIndex;
     }
     //初始化数据表
-    void SetDataTabel(params object[] list)
+    void SetDataTable(params object[] list)
     {
         if (isHorizontal)
         {
             // Moves clip and panel together by whole rows so the start row shows without visible
             // motion. A horizontal table scrolls toward +x and a vertical one toward -y.
             mPanel.clipOffset = m_panel_clip + new Vector2(itemW * (eIndex / columns), 0);
-            mPanel.transform.localPosition = m_panel - new Vector3(itemW * (eIndex / columns), 0);
+            mPanel.transform.localPosition = m_panelPos - new Vector3(itemW * (eIndex / columns), 0);
         }
         else
         {
             mPanel.clipOffset = m_panel_clip - new Vector2(0, itemH * (eIndex / columns));
-            mPanel.transform.localPosition = m_panel + new Vector3(0, itemH * (eIndex / columns));
+            mPanel.transform.localPosition = m_panelPos + new Vector3(0, itemH * (eIndex / columns));
         }
         foreach (var item in itemDic.Values)
         {
             NGUITools.SetActive(item, false);
         }
-        Singleton<DelayUpdate>.Instance.CallLater(DataTabelUpdate);
+        Singleton<DelayUpdate>.Instance.CallLater(DataTableUpdate);
     }
-    void DataTabelUpdate(params object[] list)
+    void DataTableUpdate(params object[] list)
     {
         // An inactive table schedules no further frame, so loading stops until the data is set
         // again.
@@ -155,7 +155,7 @@ public class DataTable2 : UITable
             // the indexes are reset, culling turns on and a held scroll view press is released.
             if (bIndex >= 0 || eIndex < dataCount)
             {
-                Singleton<DelayUpdate>.Instance.CallLater(DataTabelUpdate);
+                Singleton<DelayUpdate>.Instance.CallLater(DataTableUpdate);
             }
             else
             {
@@ -181,7 +181,7 @@ public class DataTable2 : UITable
         }
         if (mPanel != null)
         {
-            m_panel = mPanel.transform.localPosition;
+            m_panelPos = mPanel.transform.localPosition;
             m_panel_clip = mPanel.GetComponent<UIPanel>().clipOffset;
 
             // Removed first, so calling Reposition more than once keeps a single handler.
@@ -211,18 +211,18 @@ public class DataTable2 : UITable
     /// </summary>
     public void UpdateItem(object data, int index)
     {
-        GameObject tableItem;
-        itemDic.TryGetValue(index, out tableItem);
+        GameObject item;
+        itemDic.TryGetValue(index, out item);
         // An item that is not built yet only gets its data changed, and it shows when it is
         // created. A built item also has its renderer updated at once.
-        if (tableItem == null)
+        if (item == null)
         {
             _dataProvider[index] = data;
         }
         else
         {
             _dataProvider[index] = data;
-            (tableItem.GetComponent(typeof(IDataRenderer)) as IDataRenderer).data = data;
+            (item.GetComponent(typeof(IDataRenderer)) as IDataRenderer).data = data;
             Singleton<PopUpManager>.Instance.UpdateDepths(gameObject);
             if (_repositionWhenUpdateItem)
             {
@@ -309,15 +309,15 @@ public class DataTable2 : UITable
     }
     void AddItem(int index, bool isInsert = false)
     {
-        GameObject tableItem;
-        itemDic.TryGetValue(index, out tableItem);
-        if (tableItem == null)
+        GameObject item;
+        itemDic.TryGetValue(index, out item);
+        if (item == null)
         {
             // Each new item becomes a child of this table, gets a renderer of type
             // tableItemRenderer and is named by its index.
-            tableItem = GameObject.Instantiate(this.tableItem) as GameObject;
-            itemDic.Add(index, tableItem);
-            InitItem(tableItem, index);
+            item = GameObject.Instantiate(tableItem) as GameObject;
+            itemDic.Add(index, item);
+            InitItem(item, index);
             int column = index % columns;
             int row = index / columns;
             if (isHorizontal)
@@ -325,19 +325,19 @@ public class DataTable2 : UITable
                 // Horizontal: each row becomes a column along x, and the column index moves the
                 // item up in y. With itemW 100 and itemH 50, index 5 in 2 columns (row 2, column
                 // 1) is placed at (250, 25).
-                tableItem.transform.localPosition = new Vector3(itemW / 2 + itemW * row, -itemH / 2 + itemH * column, 0);
+                item.transform.localPosition = new Vector3(itemW / 2 + itemW * row, -itemH / 2 + itemH * column, 0);
 
             }
             else
             {
                 // Vertical: rows go down in y from the top. With itemW 100, itemH 50 and 2
                 // columns, index 5 (row 2, column 1) is placed at (150, -125).
-                tableItem.transform.localPosition = new Vector3(itemW / 2 + itemW * column, -itemH / 2 - itemH * row, 0);
+                item.transform.localPosition = new Vector3(itemW / 2 + itemW * column, -itemH / 2 - itemH * row, 0);
             }
         }
-        NGUITools.SetActive(tableItem, true);
+        NGUITools.SetActive(item, true);
         //初始化赋值
-        IDataRenderer render = tableItem.GetComponent(typeof(IDataRenderer)) as IDataRenderer;
+        IDataRenderer render = item.GetComponent(typeof(IDataRenderer)) as IDataRenderer;
 
         // A reused item may still show an old selection, so it is cleared before the item is
         // selected again when selectedIndex matches.
@@ -355,13 +355,6 @@ public class DataTable2 : UITable
         // not hidden right away.
         if (cullContent)
         {
-            Transform dragedItem = null;
-
-            if (UICamera.currentTouch != null && UICamera.currentTouch.dragged != null)
-            {
-                dragedItem = UICamera.currentTouch.dragged.transform;
-            }
-
             Vector3[] corners = mPanel.worldCorners;
 
             for (int i = 0; i < 4; ++i)
@@ -427,19 +420,18 @@ public class DataTable2 : UITable
 
     void InitItem(GameObject item, int index = 0)
     {
-        Engine.GameTools.SetParent(transform, item.gameObject);
-        Component c = item.AddComponent(tableItemRenderer);
-        IDataRenderer render = c as IDataRenderer;
+        Engine.GameTools.SetParent(transform, item);
+        IDataRenderer render = item.AddComponent(tableItemRenderer) as IDataRenderer;
         render.SetSelected(false);
         item.name = index.ToString();
-        UIEventListener uIEventListener = item.GetComponent<UIEventListener>();
-        if (uIEventListener == null)
+        UIEventListener listener = item.GetComponent<UIEventListener>();
+        if (listener == null)
         {
-            uIEventListener = item.AddComponent<UIEventListener>();
+            listener = item.AddComponent<UIEventListener>();
         }
         // Each new item is a fresh copy, so the handler is added once, also to a listener the
         // prefab already has.
-        uIEventListener.onClick += ItemClickHandler;
+        listener.onClick += ItemClickHandler;
     }
 
     void ItemClickHandler(GameObject go)
@@ -509,7 +501,7 @@ public class DataTable2 : UITable
         {
             // The drag direction comes from how far the clip region moved since DragStarted. No
             // movement means no snapping. Rows are counted from m_panel_clip, the clip offset kept
-            // with m_panel, so clip and panel move together as in SetDataTabel.
+            // with m_panelPos, so clip and panel move together as in SetDataTable.
             Vector4 delta = mPanel.finalClipRegion - beginPos;
             if (isHorizontal)
             {
@@ -522,7 +514,7 @@ public class DataTable2 : UITable
                     // so val 250 with itemW 100 gives 2 and the offset becomes 200.
                     int tmpIndex = (int)val / itemW;
                     mPanel.clipOffset = m_panel_clip + new Vector2(itemW * tmpIndex, 0);
-                    mPanel.transform.localPosition = m_panel - new Vector3(itemW * tmpIndex, 0);
+                    mPanel.transform.localPosition = m_panelPos - new Vector3(itemW * tmpIndex, 0);
                 }
                 else if (delta.x > 0)
                 {
@@ -532,7 +524,7 @@ public class DataTable2 : UITable
                     // edge at 250 with itemW 100 gives 3, so the edge lines up at 300.
                     int tmpIndex = (int)val / itemW+1;
                     mPanel.clipOffset = m_panel_clip + new Vector2(itemW * tmpIndex - mPanel.width, 0);
-                    mPanel.transform.localPosition = m_panel - new Vector3(itemW * tmpIndex - mPanel.width, 0);
+                    mPanel.transform.localPosition = m_panelPos - new Vector3(itemW * tmpIndex - mPanel.width, 0);
                 }
 
             }
@@ -544,14 +536,14 @@ public class DataTable2 : UITable
                     float val = -mPanel.clipOffset.y + m_panel_clip.y;
                     int tmpIndex = (int)val / itemH;
                     mPanel.clipOffset = m_panel_clip - new Vector2(0, itemH * tmpIndex);
-                    mPanel.transform.localPosition = m_panel + new Vector3(0, itemH * tmpIndex);
+                    mPanel.transform.localPosition = m_panelPos + new Vector3(0, itemH * tmpIndex);
                 }
                 else if (delta.y < 0)
                 {
                     float val = -mPanel.clipOffset.y + mPanel.height + m_panel_clip.y;
                     int tmpIndex = (int)val / itemH+1;
                     mPanel.clipOffset = m_panel_clip - new Vector2(0, itemH * tmpIndex - mPanel.height);
-                    mPanel.transform.localPosition = m_panel + new Vector3(0, itemH * tmpIndex - mPanel.height);
+                    mPanel.transform.localPosition = m_panelPos + new Vector3(0, itemH * tmpIndex - mPanel.height);
                 } 
             }
             WrapContent();

@@ -77,7 +77,7 @@ public class DataTableAni : MonoBehaviour
             {
                 currPage = 1;
             }
-            Singleton<DelayUpdate>.Instance.CallLater(InviateUpdate);
+            Singleton<DelayUpdate>.Instance.CallLater(InvalidateUpdate);
         }
         get
         {
@@ -85,7 +85,7 @@ public class DataTableAni : MonoBehaviour
         }
     }
 
-    private bool draging = false;
+    private bool dragging = false;
     private object _selectedItem;
     public object selectedItem
     {
@@ -175,7 +175,7 @@ public class DataTableAni : MonoBehaviour
             {
                 preBtn.handler = OnPreClick;
             }
-            scroll.onDragStarted = OnDragStar;
+            scroll.onDragStarted = OnDragStarted;
             scroll.onDragFinished = OnDragEnd;
             oneSize = table2.transform.localPosition.x - table1.transform.localPosition.x;
             halfSize = oneSize / 2;
@@ -183,7 +183,7 @@ public class DataTableAni : MonoBehaviour
     }
     void Update()
     {
-        if (draging)
+        if (dragging)
         {
             // How far the view has moved past the current page center. Moving more than half a
             // page while dragging changes the page.
@@ -193,11 +193,11 @@ public class DataTableAni : MonoBehaviour
                 isChanged = true;
                 if (currPage < allPage || m_circulatePage)
                 {
-                    currDragedPageCout++;
+                    currDraggedPageCount++;
                     NextPage();
                     // At most two pages can change in one drag. Reaching two ends the drag at
                     // once.
-                    if (currDragedPageCout >= 2)
+                    if (currDraggedPageCount >= 2)
                     {
                         OnDragEnd();
                     }
@@ -208,9 +208,9 @@ public class DataTableAni : MonoBehaviour
                 isChanged = true;
                 if (currPage > 1 || m_circulatePage)
                 {
-                    currDragedPageCout--;
+                    currDraggedPageCount--;
                     PrePage();
-                    if (currDragedPageCout <= -2)
+                    if (currDraggedPageCount <= -2)
                     {
                         OnDragEnd();
                     }
@@ -238,7 +238,7 @@ public class DataTableAni : MonoBehaviour
             SpringToCurr();
         }
     }
-    void InviateUpdate(params object[] args)
+    void InvalidateUpdate(params object[] args)
     {
         if (_dataProvider != null)
         {
@@ -491,27 +491,27 @@ public class DataTableAni : MonoBehaviour
     }
     private bool onDragEnd = false;
     private bool isChanged = false;
-    private int currDragedPageCout;
-    void OnDragStar()
+    private int currDraggedPageCount;
+    void OnDragStarted()
     {
-        currDragedPageCout = 0;
+        currDraggedPageCount = 0;
         onDragEnd = false;
         isChanged = false;
-        draging = true;
+        dragging = true;
     }
     void OnDragEnd()
     {
         if (!isChanged)
         {
-            if (draging)
+            if (dragging)
             {
                 onDragEnd = true;
-                draging = false;
+                dragging = false;
             }
         }
         else
         {
-            draging = false;
+            dragging = false;
             SpringToCurr();
         }
     }

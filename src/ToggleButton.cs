@@ -48,8 +48,8 @@ public class ToggleButton : MonoBehaviour
     {
         // The first UISprite found among the children is treated as the background, so child order
         // in the prefab matters.
-        UISprite[] test = GetComponentsInChildren<UISprite>();
-        sprite = test[0];
+        UISprite[] sprites = GetComponentsInChildren<UISprite>();
+        sprite = sprites[0];
         label = GetComponentInChildren<UILabel>();
         Transform tip = transform.FindChild("s_pushpoint");
         if(tip != null)
@@ -102,7 +102,7 @@ public class ToggleButton : MonoBehaviour
             Collider cd = collider;
             // Counts as enabled only when both the component and its collider are enabled; with no
             // collider this is false.
-            return (bool)cd && cd.enabled;
+            return cd && cd.enabled;
         }
         set
         {
