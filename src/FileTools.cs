@@ -165,13 +165,13 @@ public class FileTools
         bool isSuccess = true;
         // GetEncoding throws for an unknown encoding name before the try block runs, so the method
         // never returns false for that case.
-        Encoding dencode = System.Text.Encoding.GetEncoding(encode);
+        Encoding encoding = System.Text.Encoding.GetEncoding(encode);
         StreamWriter sw = null;
         try
         {
             // append is false, so any existing file is overwritten. The method either returns true
             // or throws; it never reaches the return with false.
-            sw = new StreamWriter(filePath, false, dencode);
+            sw = new StreamWriter(filePath, false, encoding);
             sw.Write(s);
             sw.Flush();
         }
@@ -193,8 +193,8 @@ public class FileTools
     /// </summary>
     public static int GetLineCount(string filePath)
     {
-        string[] reader = File.ReadAllLines(filePath);
-        return reader.Length;
+        string[] lines = File.ReadAllLines(filePath);
+        return lines.Length;
     }
 
     /// <summary>
@@ -214,7 +214,7 @@ public class FileTools
     {
         FileInfo f = new FileInfo(filePath);
         // Example: a file of 1536 bytes gives 1.5.
-        return Convert.ToDouble(Convert.ToDouble(f.Length) / 1024);
+        return Convert.ToDouble(f.Length) / 1024;
     }
 
     /// <summary>
@@ -223,7 +223,7 @@ public class FileTools
     public static double GetFileSizeByMB(string filePath)
     {
         FileInfo f = new FileInfo(filePath);
-        return Convert.ToDouble(Convert.ToDouble(f.Length) / 1024 / 1024);
+        return Convert.ToDouble(f.Length) / 1024 / 1024;
     }
 
     /// <summary>

@@ -81,7 +81,6 @@ public class PropsProxy : MonoBehaviour
 
     public GameObject GetGameObject(string propName)
     {
-        GameObject go = GetObject(propName) as GameObject;
-        return go;
+        return GetObject(propName) as GameObject;
     }
 }

@@ -9,27 +9,25 @@ public class Singleton<T> where T : new()
 
 	public static bool Exists{
 		get{
-			return !(Singleton<T>.instance == null);
+			return instance != null;
 		}
 	}
 
 	public static T Instance {
 		get{ 
-			if (Singleton<T>.instance == null)
+			if (instance == null)
 			{
 				// The second null check inside the lock stops two threads both constructing an
 				// instance.
 				lock (_lock)
 				{
-					if (Singleton<T>.instance == null)
+					if (instance == null)
 					{
-						// For a value-type T, default(T) is never null, so the instance stays
-						// default and no constructor runs.
-						Singleton<T>.instance = ((default(T) == null) ? new T() : default(T));
+						instance = new T();
 					}
 				}
 			}
-			return Singleton<T>.instance;
+			return instance;
 		}
 	}
 }

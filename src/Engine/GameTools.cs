@@ -298,7 +298,7 @@ namespace Engine
 
             // exceptCenter and exceptRadius are not used. Only a random direction is taken from
             // the circle; the distance comes from radius.
-            return GetAngleWalkablePoint(centerPos, dir, radius); ;
+            return GetAngleWalkablePoint(centerPos, dir, radius);
 
         }
 
@@ -571,10 +571,9 @@ namespace Engine
         public static string TransBitMap(string sourceText, TextColor color = TextColor.Purple)
         {
             result.Remove(0, result.Length);
-            string rightStr = sourceText;
             // Purple maps to a '\0' prefix, which is still appended before every character.
             char colorChar = '\0';
-            char[] charArray = rightStr.ToCharArray();
+            char[] charArray = sourceText.ToCharArray();
             switch (color)
             {
                 case TextColor.White:

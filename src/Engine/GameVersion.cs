@@ -34,15 +34,15 @@ namespace Engine
 			GameVersion v = new GameVersion();
 			if (version != null)
 			{
-				string[] vy = version.Split('.');
+				string[] parts = version.Split('.');
 				// Any string that is not exactly four parts gives 0.0.0.0. A part that is not a
 				// number makes int.Parse throw.
-				if (vy.Length == 4)
+				if (parts.Length == 4)
 				{
-					v.main = int.Parse(vy[0]);
-					v.sub = int.Parse(vy[1]);
-					v.tiny = int.Parse(vy[2]);
-                    v.atomic = int.Parse(vy[3]);
+					v.main = int.Parse(parts[0]);
+					v.sub = int.Parse(parts[1]);
+					v.tiny = int.Parse(parts[2]);
+                    v.atomic = int.Parse(parts[3]);
 				}
 			}
 			else
