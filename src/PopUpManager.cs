@@ -47,7 +47,7 @@ public class PopUpManager : Singleton<PopUpManager>
 
     private HashSet<GameObject> notHiddenEffectList = new HashSet<GameObject>();
 
-    private HashSet<GameObject> OnleyMainShowingHS = new HashSet<GameObject>();
+    private HashSet<GameObject> onlyMainShowing = new HashSet<GameObject>();
 
     private static Dictionary<GameObject, DisplayObject> displayObjects = new Dictionary<GameObject, DisplayObject>();
 
@@ -373,7 +373,7 @@ public class PopUpManager : Singleton<PopUpManager>
         {
             if (showing[i] != null)
             {
-                if (!OnleyMainShowingHS.Contains(showing[i]))
+                if (!onlyMainShowing.Contains(showing[i]))
                     return false;
             }
         }
@@ -437,7 +437,7 @@ public class PopUpManager : Singleton<PopUpManager>
     {
         if (go == null)
             return;
-        if (!OnleyMainShowingHS.Contains(go))
-            OnleyMainShowingHS.Add(go);
+        if (!onlyMainShowing.Contains(go))
+            onlyMainShowing.Add(go);
     }
 }

@@ -241,7 +241,7 @@ public class RichTextField : MonoBehaviour {
 		// y is flipped because screen y grows upward while label lines run downward from the
 		// top-left pivot.
 		pos.y = (myWorldPos.y - pos.y) * scale;
-		int index = OnLinker (pos);
+		int index = GetLinkIndexAt (pos);
 		if (index != -1) {
 			if (linkHandler != null) {
 				string message = clickRectList [index].message;								
@@ -374,8 +374,8 @@ public class RichTextField : MonoBehaviour {
         {
             Logger.LogError("UpdateNGUIText报错");
         }
-		float space3Width = NGUIText.CalculatePrintedSize("　").x;
-		float fontSize = NGUIText.finalLineHeight;
+		float fullWidthSpaceWidth = NGUIText.CalculatePrintedSize("　").x;
+		float lineHeight = NGUIText.finalLineHeight;
 
 		lines.Clear();
 		int validNum = 0;
@@ -388,14 +388,14 @@ public class RichTextField : MonoBehaviour {
 				validNum++;
 			}
 		}
-		int linef = 0;
+		int firstFaceOnLine = 0;
 		for (int i=0; i<faceList.Count; i++) {
 			lineStart = 0;
 			for (int j=0; j<lines.Count; j++) {
 				if (faceList [i].index >= lines[j]) {
 					lineStart = lines[j];
 					if(lastValidLine < lines[j]){
-						linef = i;
+						firstFaceOnLine = i;
 						lastValidLine = lines[j];
 					}
 				} else {
@@ -406,14 +406,14 @@ public class RichTextField : MonoBehaviour {
 			float faceheight = NGUIText.CalculatePrintedSize(str.Substring (0, faceList[i].index+2)).y;
 			// The line comes from the height of the text up to the face; column counts space
 			// widths after removing earlier faces on the same line.
-			faceList [i].line = Mathf.Max(0, (int)(faceheight / fontSize) - 1);
-			faceList [i].column = Mathf.Max(0,(int)(((faceWidth-(i-linef)*widthFor001)/widthForSpace) + 0.8f));
+			faceList [i].line = Mathf.Max(0, (int)(faceheight / lineHeight) - 1);
+			faceList [i].column = Mathf.Max(0,(int)(((faceWidth-(i-firstFaceOnLine)*widthFor001)/widthForSpace) + 0.8f));
 
 			// Nudges the column by one space when the estimated position misses the reserved
 			// full-width gap by more than half a space.
-			if(faceList[i].column*widthForSpace + (i-linef+0.5f) * widthFor001 < faceWidth+space3Width/2-widthForSpace/2){
+			if(faceList[i].column*widthForSpace + (i-firstFaceOnLine+0.5f) * widthFor001 < faceWidth+fullWidthSpaceWidth/2-widthForSpace/2){
 				faceList [i].column ++;
-			}else if(faceList[i].column*widthForSpace + (i-linef+0.5f) * widthFor001  > faceWidth+space3Width/2+widthForSpace/2){
+			}else if(faceList[i].column*widthForSpace + (i-firstFaceOnLine+0.5f) * widthFor001  > faceWidth+fullWidthSpaceWidth/2+widthForSpace/2){
 				faceList [i].column --;
 			}
 		}
@@ -476,7 +476,7 @@ public class RichTextField : MonoBehaviour {
 		return faceList [faceIndex].faceString;
 	}
 
-	private int OnLinker (Vector3 pos)
+	private int GetLinkIndexAt (Vector3 pos)
 	{
 		for (int i=0; i<clickRectList.Count; i++) {
 			for (int j=0; j<clickRectList[i].rects.Count; j++) {

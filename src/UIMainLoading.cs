@@ -70,7 +70,7 @@ public class UIMainLoading : SingletonMonoBehaviour<UIMainLoading> {
     float flashdelaytime = 4f;
     int timeout;
 
-    float alphaDetal = 0.02f;
+    float alphaDelta = 0.02f;
     float alphaDelay = 15;
 
     float autoSpeed=0;
@@ -140,7 +140,7 @@ public class UIMainLoading : SingletonMonoBehaviour<UIMainLoading> {
         {
             string cacheContent = FileTools.FileToString(GameConfig.CACHE_VERSION_PATH);
             StringReader reader = new StringReader(cacheContent);
-            string cacheVersion = reader.ReadLine();
+            reader.ReadLine();
             localResourceVer = reader.ReadLine().Split('=')[1];
         }
         verStr += "\n本地资源版本 : " + localResourceVer;
@@ -176,7 +176,7 @@ public class UIMainLoading : SingletonMonoBehaviour<UIMainLoading> {
         {
             string cacheContent = FileTools.FileToString(GameConfig.CACHE_VERSION_PATH);
             StringReader reader = new StringReader(cacheContent);
-            string cacheVersion = reader.ReadLine();
+            reader.ReadLine();
             localResourceVer = reader.ReadLine().Split('=')[1];
         }
         verStr += "\n本地资源版本 : " + localResourceVer;
@@ -432,7 +432,7 @@ public class UIMainLoading : SingletonMonoBehaviour<UIMainLoading> {
         delay++;
         if (delay > alphaDelay && blackSprite.alpha > 0)
         {
-            blackSprite.alpha -= alphaDetal;
+            blackSprite.alpha -= alphaDelta;
         }
 
         flashdelay++;
