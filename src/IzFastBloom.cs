@@ -64,7 +64,7 @@ public class IzFastBloom : MonoBehaviour
         kGO.name = "BloomCamera";
         Camera kCam = kGO.AddComponent<Camera>();
         kCam.cullingMask = 0;
-        kCam.depth = (float)iDepth;
+        kCam.depth = iDepth;
         kCam.nearClipPlane = 0.1f;
         kCam.farClipPlane = 0.2f;
         kCam.depthTextureMode = DepthTextureMode.None;
@@ -73,8 +73,7 @@ public class IzFastBloom : MonoBehaviour
         kCam.useOcclusionCulling = false;
         kCam.hdr = false;
 
-        IzFastBloom kBloom = kGO.AddComponent<IzFastBloom>();
-        return kBloom;
+        return kGO.AddComponent<IzFastBloom>();
     }
 	// Use this for initialization
 	void Start () {
@@ -140,7 +139,7 @@ public class IzFastBloom : MonoBehaviour
         {
             // Each iteration widens the blur by one unit, e.g. size 1 at low resolution gives 0.5,
             // then 1.5.
-            _fastBloomMaterial.SetVector("_Parameter", new Vector4(_blurSize * widthMod + (i * 1.0f), _downSampleScale, _threshhold, _intensity));
+            _fastBloomMaterial.SetVector("_Parameter", new Vector4(_blurSize * widthMod + i, _downSampleScale, _threshhold, _intensity));
 
             RenderTexture rt2 = RenderTexture.GetTemporary(rtW, rtH, 0, source.format);
             rt2.filterMode = FilterMode.Bilinear;

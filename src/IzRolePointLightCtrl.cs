@@ -43,7 +43,7 @@ public class IzRolePointLightCtrl : MonoBehaviour
     /// Static, so once a light copy exists later Initialize calls reuse it instead of searching the
     /// scene again.
     /// </summary>
-    private static GameObject m_kLightGO = null;
+    private static GameObject ms_kLightGO = null;
 
     private bool m_bActive;
     private bool m_bHasLight;
@@ -97,7 +97,7 @@ public class IzRolePointLightCtrl : MonoBehaviour
             m_kLightTRS.parent = null;
             m_kLightTRS = null;
         }
-        m_kLightGO = null;
+        ms_kLightGO = null;
         m_kLight = null;
 
         Destroy(this);
@@ -109,7 +109,7 @@ public class IzRolePointLightCtrl : MonoBehaviour
     /// </summary>
     public bool Initialize(Transform kRoleTRS, Transform kSceneTRS)
     {
-        if (m_kLightGO == null)
+        if (ms_kLightGO == null)
         {
             Transform kTRS = null;
             if (kSceneTRS != null)
@@ -129,7 +129,7 @@ public class IzRolePointLightCtrl : MonoBehaviour
             {
                 // The scene light is copied and the original deactivated, so only the copy
                 // attached to the role stays visible.
-                m_kLightGO = GameObject.Instantiate(kTRS.gameObject) as GameObject;
+                ms_kLightGO = GameObject.Instantiate(kTRS.gameObject) as GameObject;
 
                 if (kTRS.gameObject.activeSelf)
                 {
@@ -138,17 +138,17 @@ public class IzRolePointLightCtrl : MonoBehaviour
             }
         }
 
-        if (m_kLightGO == null)
+        if (ms_kLightGO == null)
         {
             Release();
             return false;
         }
 
-        m_kLightGO.SetActive(true);
+        ms_kLightGO.SetActive(true);
         // If the copy has no Light, the error is logged and setup continues with m_kLight null.
         try
         {
-            m_kLight = m_kLightGO.GetComponent<Light>();
+            m_kLight = ms_kLightGO.GetComponent<Light>();
             m_kLight.enabled = false;
             m_kLight.cullingMask = 0;
             m_fOrgIntensity = m_kLight.intensity;
@@ -158,7 +158,7 @@ public class IzRolePointLightCtrl : MonoBehaviour
             Logger.LogError("Initialize IzRolePointLightCtrl Light error" + e.StackTrace, false);
         }
 
-        m_kLightTRS = m_kLightGO.transform;
+        m_kLightTRS = ms_kLightGO.transform;
 
         m_kLightTRS.parent = kRoleTRS;
         // Places the light 1.2 units above the role's origin.
@@ -166,13 +166,13 @@ public class IzRolePointLightCtrl : MonoBehaviour
         m_kLightTRS.localRotation = Quaternion.identity;
         m_kLightTRS.localScale = Vector3.one;
 
-        m_kAnt = m_kLightGO.GetComponent<Animator>();
+        m_kAnt = ms_kLightGO.GetComponent<Animator>();
         if (m_kAnt != null)
         {
-            IzRoleLightAniEvent kEvent = m_kLightGO.GetComponent<IzRoleLightAniEvent>();
+            IzRoleLightAniEvent kEvent = ms_kLightGO.GetComponent<IzRoleLightAniEvent>();
             if (kEvent == null)
             {
-                kEvent = m_kLightGO.AddComponent<IzRoleLightAniEvent>();
+                kEvent = ms_kLightGO.AddComponent<IzRoleLightAniEvent>();
             }
             kEvent.SetRPLC(this);
         }
