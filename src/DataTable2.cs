@@ -215,13 +215,9 @@ public class DataTable2 : UITable
         itemDic.TryGetValue(index, out item);
         // An item that is not built yet only gets its data changed, and it shows when it is
         // created. A built item also has its renderer updated at once.
-        if (item == null)
+        _dataProvider[index] = data;
+        if (item != null)
         {
-            _dataProvider[index] = data;
-        }
-        else
-        {
-            _dataProvider[index] = data;
             (item.GetComponent(typeof(IDataRenderer)) as IDataRenderer).data = data;
             Singleton<PopUpManager>.Instance.UpdateDepths(gameObject);
             if (_repositionWhenUpdateItem)

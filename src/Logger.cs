@@ -32,10 +32,7 @@ public static class Logger
     /// </summary>
     public static void LogSys(string msg)
     {
-        if (enableLog)
-        {
-            Debug.Log(msg);
-        }
+        Log(msg);
     }
 
     /// <summary>
